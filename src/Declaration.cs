@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Aardvark.Base;
 using System.Windows;
 using System.Printing;
 using System;

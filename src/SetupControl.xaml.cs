@@ -1,4 +1,3 @@
-using ADP1047_Project.Data;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using ADP1047_Project.Resources;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace ADP1047_Project

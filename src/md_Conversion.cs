@@ -89,7 +89,7 @@ internal class md_Conversion
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 121, "R", 15, 0, ref intA);
                     // (intA & 2^i) / 2^i isolates bit i as 0 or 1; the status word is 16 bits
                     // wide.
-                    for (var i = 0, loopTo = 15; i <= loopTo; i++)
+                    for (int i = 0, loopTo = 15; i <= loopTo; i++)
                         md_Declarations.Status_Word[i, id] = (int)Math.Round((intA & (long)Math.Round(Math.Pow(2, i))) / Math.Pow(2, i));
 
                     // Each register below refills temp[0..7] completely, so nothing carries over
@@ -162,7 +162,7 @@ internal class md_Conversion
             case "Flagsi":
                 {
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 121, "R", 15, 0, ref intA);
-                    for (var i = 0, loopTo1 = 15; i <= loopTo1; i++)
+                    for (int i = 0, loopTo1 = 15; i <= loopTo1; i++)
                         md_Declarations.Status_Word[i, id] = (int)Math.Round((intA & (long)Math.Round(Math.Pow(2, i))) / Math.Pow(2, i));
 
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 65174, "R", 7, 0, ref intA);
@@ -230,7 +230,7 @@ internal class md_Conversion
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 65025, "R", 7, 0, ref intA);
                     // Stored most significant bit first: Flags1[0] is bit 7 and Flags1[7] is bit
                     // 0.
-                    for (var i = 0, loopTo2 = 7; i <= loopTo2; i++)
+                    for (int i = 0, loopTo2 = 7; i <= loopTo2; i++)
                         // intarray holds bit array
                         md_Declarations.Flags1[7 - i, id] = (int)Math.Round((intA & (long)Math.Round(Math.Pow(2, i))) / Math.Pow(2, i));
                     break;
@@ -239,7 +239,7 @@ internal class md_Conversion
             case "Flags2":
                 {
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 65026, "R", 7, 0, ref intA);
-                    for (var i = 0, loopTo3 = 7; i <= loopTo3; i++)
+                    for (int i = 0, loopTo3 = 7; i <= loopTo3; i++)
                         md_Declarations.Flags2[7 - i, id] = (int)Math.Round((intA & (long)Math.Round(Math.Pow(2, i))) / Math.Pow(2, i));
                     break;
                 }
@@ -247,7 +247,7 @@ internal class md_Conversion
             case "Flags3":
                 {
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 65027, "R", 7, 0, ref intA);
-                    for (var i = 0, loopTo4 = 7; i <= loopTo4; i++)
+                    for (int i = 0, loopTo4 = 7; i <= loopTo4; i++)
                         md_Declarations.Flags3[7 - i, id] = (int)Math.Round((intA & (long)Math.Round(Math.Pow(2, i))) / Math.Pow(2, i));
                     break;
                 }
@@ -4561,5 +4561,15 @@ internal class md_Conversion
         }
 
         return idx;
+    }
+
+    /// <summary>
+    /// Returns child itself when it is a T, else its nearest visual ancestor of type T, or null.
+    /// </summary>
+    public static T FindVisualParent<T>(System.Windows.DependencyObject child) where T : System.Windows.DependencyObject
+    {
+        while (child != null && !(child is T))
+            child = System.Windows.Media.VisualTreeHelper.GetParent(child);
+        return child as T;
     }
 }

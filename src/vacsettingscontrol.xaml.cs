@@ -11,7 +11,6 @@ using System.Windows.Controls.Primitives;
 using System.Linq.Expressions;
 using System.Windows.Media.Media3D;
 using System.Windows.Media.Effects;
-using Aardvark.Base;
 using System.Windows.Shapes;
 using System.Windows.Media.Imaging;
 using System.Windows;
@@ -1055,7 +1054,7 @@ namespace ADP1047_Project
                         Hysteresis.dynamicLabel1.TextChanged -= current_changed;
                         Hysteresis.dynamicLabel1.Text = Hysteresis.Current.ToString();
                         float temp1;
-                        temp1 = Hysteresis.Current;
+                        temp1 = (float)Hysteresis.Current;
                         float temp2 = Y_2_V(ref temp1);
                         Hysteresis.rms = (roundNumber(temp1 * 1.4141)).ToString();
                         Hysteresis.dynamicLabel1.TextChanged += current_changed;
@@ -1077,7 +1076,7 @@ namespace ADP1047_Project
                         UV_Hyst.dynamicLabel1.TextChanged -= current_changed;
                         UV_Hyst.dynamicLabel1.Text = UV_Hyst.Current.ToString();
                         float temp1;
-                        temp1 = UV_Hyst.Current;
+                        temp1 = (float)UV_Hyst.Current;
                         float temp2 = Y_2_V(ref temp1);
                         UV_Hyst.rms = (roundNumber(temp1 * 1.4141)).ToString();
                         UV_Hyst.dynamicLabel1.TextChanged += current_changed;
@@ -1094,7 +1093,7 @@ namespace ADP1047_Project
                 // gives (387 - 223) * 3.116 ≈ 510.96, stored as 510. One pixel is about 3.1 V at
                 // this range and 0.78 V at 256.
                 currentObject.Current = (int)Math.Abs((roundNumber(startY) - roundNumber(currentObject.FrontLine.Y1)) * mulFactor);
-                val_Line = currentObject.Current;
+                val_Line = (float)currentObject.Current;
                 valline = Y_2_V(ref val_Line);
                 currentObject.rms = (val_Line * 1.4141).ToString();
                 // Written with three decimals. This raises current_changed, which parses the text
@@ -1188,7 +1187,7 @@ namespace ADP1047_Project
                 Hysteresis.dynamicLabel1.TextChanged -= current_changed;
                 Hysteresis.dynamicLabel1.Text = Hysteresis.Current.ToString();
                 float temp1;
-                temp1 = Hysteresis.Current;
+                temp1 = (float)Hysteresis.Current;
                 float temp2 = Y_2_V(ref temp1);
                 Hysteresis.rms = (roundNumber(temp1 * 1.4141)).ToString();
                 Hysteresis.dynamicLabel1.TextChanged += current_changed;
@@ -1206,7 +1205,7 @@ namespace ADP1047_Project
                 UV_Hyst.dynamicLabel1.TextChanged -= current_changed;
                 UV_Hyst.dynamicLabel1.Text = UV_Hyst.Current.ToString();
                 float temp1;
-                temp1 = UV_Hyst.Current;
+                temp1 = (float)UV_Hyst.Current;
                 float temp2 = Y_2_V(ref temp1);
                 UV_Hyst.rms = (roundNumber(temp1 * 1.4141)).ToString();
                 UV_Hyst.dynamicLabel1.TextChanged += current_changed;
@@ -1230,7 +1229,7 @@ namespace ADP1047_Project
                 Hysteresis.dynamicLabel1.TextChanged -= current_changed;
                 Hysteresis.dynamicLabel1.Text = Hysteresis.Current.ToString();
                 float temp1;
-                temp1 = Hysteresis.Current;
+                temp1 = (float)Hysteresis.Current;
                 float temp2 = Y_2_V(ref temp1);
                 Hysteresis.rms = (roundNumber(temp1 * 1.4141)).ToString();
                 Hysteresis.dynamicLabel1.TextChanged += current_changed;
@@ -1243,7 +1242,7 @@ namespace ADP1047_Project
                 Super_High_Line.ConnectionLine.Y2 = Super_High_Line.FrontLine.Y1;
                 Super_High_Line.dynamicLabel1.TextChanged -= current_changed;
                 Super_High_Line.dynamicLabel1.Text = Super_High_Line.Current.ToString();
-                temp1 = Super_High_Line.Current;
+                temp1 = (float)Super_High_Line.Current;
                 temp2 = Y_2_V(ref temp1);
                 Super_High_Line.rms = (roundNumber(temp1 * 1.4141)).ToString();
                 Super_High_Line.dynamicLabel1.TextChanged += current_changed;
@@ -1261,7 +1260,7 @@ namespace ADP1047_Project
                 Hysteresis.dynamicLabel1.TextChanged -= current_changed;
                 Hysteresis.dynamicLabel1.Text = Hysteresis.Current.ToString();
                 float temp1;
-                temp1 = Hysteresis.Current;
+                temp1 = (float)Hysteresis.Current;
                 float temp2 = Y_2_V(ref temp1);
                 Hysteresis.rms = (roundNumber(temp1 * 1.4141)).ToString();
                 Hysteresis.dynamicLabel1.TextChanged += current_changed;
