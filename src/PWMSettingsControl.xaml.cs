@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Shapes;
-using static ADP1047_Project.md_Conversion;
+using static ADP1047_Project.VisualTreeSearch;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace ADP1047_Project

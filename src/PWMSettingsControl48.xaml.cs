@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using static ADP1047_Project.md_Conversion;
+using static ADP1047_Project.VisualTreeSearch;
 
 namespace ADP1047_Project
 {

@@ -4562,14 +4562,4 @@ internal class md_Conversion
 
         return idx;
     }
-
-    /// <summary>
-    /// Returns child itself when it is a T, else its nearest visual ancestor of type T, or null.
-    /// </summary>
-    public static T FindVisualParent<T>(System.Windows.DependencyObject child) where T : System.Windows.DependencyObject
-    {
-        while (child != null && !(child is T))
-            child = System.Windows.Media.VisualTreeHelper.GetParent(child);
-        return child as T;
-    }
 }
