@@ -49,9 +49,6 @@ namespace ADP1047_Project
                 Img1047.Visibility = Visibility.Visible;
                 Img1048.Visibility = Visibility.Hidden;
 
-                SetupControl frma = new SetupControl();
-                string source = frma.IsSourceSelected();
-
                 /* ILIM Sense Resistor Placement Position on Current Sense Circuit */
                 if (md_Declarations.ILIM_Sense[Convert.ToInt32(selectedValue)] == 1)
                 {
