@@ -160,6 +160,8 @@ namespace ADP1047_Project
                 Interval.Items.Add(s);
                 Interval1.Items.Add(s);
             }
+            Interval.SelectedItem = "250m";
+            Interval1.SelectedItem = "1";
 
             timer = new DispatcherTimer();
             timer1 = new DispatcherTimer();
@@ -898,8 +900,8 @@ namespace ADP1047_Project
     Brushes.MediumPurple
 };
             // Both combo boxes need a selection while this timer runs. SelectedItem is null
-            // otherwise, and ToString then throws NullReferenceException. The constructor fills
-            // the items but selects none.
+            // otherwise, and ToString then throws NullReferenceException. The constructor
+            // selects "250m" and "1".
             double interval1 = GetValue(Interval.SelectedItem.ToString());
             double interval2 = GetValue(Interval1.SelectedItem.ToString());
 
