@@ -1009,16 +1009,16 @@ namespace ADP1047_Project
                     nextY = Val_2_Y(readingValue);
                     break;
                 case 1:
-                    nextY = Val_2_Y1(readingValue);
+                    nextY = Val_2_Y1(GetReadingValue1(ChannelData[channelIndex].Units));
                     break;
                 case 2:
-                    nextY = Val_2_Y2(readingValue);
+                    nextY = Val_2_Y2(GetReadingValue2(ChannelData[channelIndex].Units));
                     break;
                 case 3:
-                    nextY = Val_2_Y3(readingValue);
+                    nextY = Val_2_Y3(GetReadingValue3(ChannelData[channelIndex].Units));
                     break;
                 case 4:
-                    nextY = Val_2_Y4(readingValue);
+                    nextY = Val_2_Y4(GetReadingValue4(ChannelData[channelIndex].Units));
                     break;
                 default:
                     nextY = Val_2_Y(readingValue);
@@ -1852,7 +1852,7 @@ namespace ADP1047_Project
                 if (scopeOutwindow.strMeasurnment != "Flags")
                 {
                     offsetValC4 = GetValue(scopeOutwindow.strOffset.ToString());
-                    inputparametervalueC4 = GetReadingValue3(ChannelData[4].Units);
+                    inputparametervalueC4 = GetReadingValue3(ChannelData[3].Units);
                     ScaleValC4 = GetValue(scopeOutwindow.strScale.ToString());
                     // Val_2_Y3 reads ScaleVal3, so the copy keeps it in step with ScaleValC4.
                     ScaleVal3 = ScaleValC4;
