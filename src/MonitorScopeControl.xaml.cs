@@ -1227,11 +1227,8 @@ namespace ADP1047_Project
             pauseOrPlay = 1;
             isPaused = true;
             timeElapsed.Content = "Time Elapsed: 0s";
-            if (scopeCanvas.Children[index] is Line line)
+            if (arraowArray[index] != null)
             {
-                line.X2 = line.X1;
-                line.Y2 = line.Y1;
-
                 scopeCanvas.Children.Remove(arraowArray[index]);
 
             }
@@ -2236,51 +2233,6 @@ namespace ADP1047_Project
             countValue = 0;
             currentTime = 0;
             timeElapsed.Content = "Time Elapsed: 0s";
-            if (IsActiveChnl[0])
-            {
-                if (scopeCanvas.Children[0] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[1])
-            {
-                if (scopeCanvas.Children[1] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[2])
-            {
-                if (scopeCanvas.Children[2] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[3])
-            {
-                if (scopeCanvas.Children[3] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[4])
-            {
-                if (scopeCanvas.Children[4] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
             if (isPaused)
             {
                 ChangePlayPause();
