@@ -173,6 +173,7 @@ namespace ADP1047_Project
                 else if (obj.type == "Send")
                 {
                     ReadBtn.Visibility = Visibility.Collapsed;
+                    WriteBtn.Visibility = Visibility.Visible;
                     HexDecGrid.Visibility = Visibility.Collapsed;
                     WriteBtnContent.Content = "Send";
                     BinaryStackPanel.Visibility = Visibility.Hidden;
@@ -360,6 +361,7 @@ namespace ADP1047_Project
             else if (obj.type == "Send")
             {
                 ReadBtn.Visibility = Visibility.Collapsed;
+                WriteBtn.Visibility = Visibility.Visible;
                 HexDecGrid.Visibility = Visibility.Collapsed;
                 WriteBtnContent.Content = "Send";
                 BinaryStackPanel.Visibility = Visibility.Hidden;
