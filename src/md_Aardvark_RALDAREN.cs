@@ -472,6 +472,12 @@ namespace ADP1047_Project
                 // below 1 counts as failure.
                 if (ret < 1 & !md_Declarations.Scan)
                 {
+                    md_Declarations.Temp_id = id;
+                    md_Declarations.Temp_reg_pointer = reg_pointer;
+                    md_Declarations.Temp_rw = rw;
+                    md_Declarations.Temp_high_bit = high_bit;
+                    md_Declarations.Temp_low_bit = low_bit;
+                    md_Declarations.Temp_data = store_data;
                     Communication_Filter(ret, id);
                     I2C_true = false;
                 }
@@ -752,9 +758,8 @@ namespace ADP1047_Project
             else
             {
                 md_Declarations.Attempts += 1;
-                // The retry repeats the access stored in the Temp_ fields, not the arguments of
-                // the call that failed. Callers must store their arguments there first, and this
-                // retry also runs when EEPROM fails.
+                // The retry repeats the access that I2C stored in the Temp_ fields before it
+                // called here. This retry also runs when EEPROM fails.
                 I2C(md_Declarations.Temp_id, md_Declarations.Temp_reg_pointer, md_Declarations.Temp_rw, md_Declarations.Temp_high_bit, md_Declarations.Temp_low_bit, ref md_Declarations.Temp_data);
             }
         }
