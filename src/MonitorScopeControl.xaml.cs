@@ -160,6 +160,8 @@ namespace ADP1047_Project
                 Interval.Items.Add(s);
                 Interval1.Items.Add(s);
             }
+            Interval.SelectedItem = "250m";
+            Interval1.SelectedItem = "1";
 
             timer = new DispatcherTimer();
             timer1 = new DispatcherTimer();
@@ -898,8 +900,8 @@ namespace ADP1047_Project
     Brushes.MediumPurple
 };
             // Both combo boxes need a selection while this timer runs. SelectedItem is null
-            // otherwise, and ToString then throws NullReferenceException. The constructor fills
-            // the items but selects none.
+            // otherwise, and ToString then throws NullReferenceException. The constructor
+            // selects "250m" and "1".
             double interval1 = GetValue(Interval.SelectedItem.ToString());
             double interval2 = GetValue(Interval1.SelectedItem.ToString());
 
@@ -1007,16 +1009,16 @@ namespace ADP1047_Project
                     nextY = Val_2_Y(readingValue);
                     break;
                 case 1:
-                    nextY = Val_2_Y1(readingValue);
+                    nextY = Val_2_Y1(GetReadingValue1(ChannelData[channelIndex].Units));
                     break;
                 case 2:
-                    nextY = Val_2_Y2(readingValue);
+                    nextY = Val_2_Y2(GetReadingValue2(ChannelData[channelIndex].Units));
                     break;
                 case 3:
-                    nextY = Val_2_Y3(readingValue);
+                    nextY = Val_2_Y3(GetReadingValue3(ChannelData[channelIndex].Units));
                     break;
                 case 4:
-                    nextY = Val_2_Y4(readingValue);
+                    nextY = Val_2_Y4(GetReadingValue4(ChannelData[channelIndex].Units));
                     break;
                 default:
                     nextY = Val_2_Y(readingValue);
@@ -1225,11 +1227,8 @@ namespace ADP1047_Project
             pauseOrPlay = 1;
             isPaused = true;
             timeElapsed.Content = "Time Elapsed: 0s";
-            if (scopeCanvas.Children[index] is Line line)
+            if (arraowArray[index] != null)
             {
-                line.X2 = line.X1;
-                line.Y2 = line.Y1;
-
                 scopeCanvas.Children.Remove(arraowArray[index]);
 
             }
@@ -1850,7 +1849,7 @@ namespace ADP1047_Project
                 if (scopeOutwindow.strMeasurnment != "Flags")
                 {
                     offsetValC4 = GetValue(scopeOutwindow.strOffset.ToString());
-                    inputparametervalueC4 = GetReadingValue3(ChannelData[4].Units);
+                    inputparametervalueC4 = GetReadingValue3(ChannelData[3].Units);
                     ScaleValC4 = GetValue(scopeOutwindow.strScale.ToString());
                     // Val_2_Y3 reads ScaleVal3, so the copy keeps it in step with ScaleValC4.
                     ScaleVal3 = ScaleValC4;
@@ -2234,51 +2233,6 @@ namespace ADP1047_Project
             countValue = 0;
             currentTime = 0;
             timeElapsed.Content = "Time Elapsed: 0s";
-            if (IsActiveChnl[0])
-            {
-                if (scopeCanvas.Children[0] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[1])
-            {
-                if (scopeCanvas.Children[1] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[2])
-            {
-                if (scopeCanvas.Children[2] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[3])
-            {
-                if (scopeCanvas.Children[3] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
-            if (IsActiveChnl[4])
-            {
-                if (scopeCanvas.Children[4] is Line line)
-                {
-
-                    line.X2 = line.X1;
-                    line.Y2 = line.Y1;
-                }
-            }
             if (isPaused)
             {
                 ChangePlayPause();
