@@ -36,7 +36,8 @@ public partial class ILIM_InputWindow : Window
     public void Form_Setup()  //This is to setup the form valued based on view selected
     {
         // Setting SelectedIndex raises SelectionChanged, which fills SelectedOption.
-        comboBox.SelectedIndex = Convert.ToInt32(md_Conversion.Get_Val("ILIM Sense", Conversions.ToInteger(Name)));  //  This is to set the Combo box drop down
+        md_Conversion.Get_Val("ILIM Sense", Conversions.ToInteger(Name));
+        comboBox.SelectedIndex = md_Declarations.ILIM_Sense[Conversions.ToInteger(Name)];  //  This is to set the Combo box drop down
     }
 
     private void CloseButton_Click(object sender, RoutedEventArgs e)
