@@ -23,6 +23,7 @@ namespace ADP1047_Project
 
 
             this.DataContext = this;
+            Loaded += (s, e) => { CInputTextBox.Text = CValue; ESRInputTextBox.Text = ESRValue; };
         }
 
 

@@ -20,11 +20,13 @@ public partial class InductorInputWindow : Window
     {
         InitializeComponent();
         DataContext = this;
+        Loaded += (s, e) => { L1InputTextBox.Text = L1Value; ESRInputTextBox.Text = ESRValue; };
     }
 
     private void CloseButton_Click(object sender, RoutedEventArgs e)
     {
-        // This re-parses both boxes so an untouched box still yields "Invalid input".
+        // This re-parses both boxes so an untouched box still sets its result; an empty box
+        // yields "Invalid input".
         textChanged(sender, e);
         textChanged1(sender, e);
         DialogResult = true;

@@ -15,14 +15,15 @@ namespace ADP1047_Project
             InitializeComponent();
 
             DataContext = this;
+            Loaded += (s, e) => inputTextBox.Text = Value;
         }
         public string UserInput { get; private set; }
         public string Value { get; set; }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
-            // Re-parse here so an untouched box yields "Invalid input" rather than leaving
-            // UserInput null.
+            // Re-parse here so an untouched box still sets UserInput; an empty box yields
+            // "Invalid input".
             textChanged(sender, e);
 
             // Only valid when opened with ShowDialog; otherwise this throws.

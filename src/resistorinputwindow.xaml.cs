@@ -15,10 +15,11 @@ namespace ADP1047_Project
 		{
 			InitializeComponent();
 			this.DataContext = this;
+			Loaded += (s, e) => inputTextBox.Text = Value;
 		}
 		/// <summary>
 		/// The box is parsed again on OK, so UserInput is set even if TextChanged never fired. An
-		/// untouched, empty box yields "Invalid input".
+		/// empty box yields "Invalid input".
 		/// </summary>
 		private void CloseButton_Click(object sender, RoutedEventArgs e)
 		{
