@@ -292,8 +292,8 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board7.Text = newValue;
+                    md_Declarations.Board[Convert.ToInt32("7"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("7"), Convert.ToSingle(newValue)));
                 }
-                md_Declarations.Board[Convert.ToInt32("7"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("7"), Convert.ToSingle(newValue)));
             }
             else if (border == Border_Register2)
             {
@@ -303,11 +303,11 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board6.Text = newValue;
+                    // The array slot is written before IIN_Sense because IIN_Sense reads slot 6 from
+                    // md_Declarations.Board, not from the text block.
+                    md_Declarations.Board[Convert.ToInt32("6"), Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", Convert.ToInt32("6"), Convert.ToSingle(newValue));
+                    if (Convert.ToDouble("6") == 6) IIN_Sense();
                 }
-                // The array slot is written before IIN_Sense because IIN_Sense reads slot 6 from
-                // md_Declarations.Board, not from the text block.
-                md_Declarations.Board[Convert.ToInt32("6"), Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", Convert.ToInt32("6"), Convert.ToSingle(newValue));
-                if (Convert.ToDouble("6") == 6) IIN_Sense();
             }
             else if (border == Border_Register3)
             {
@@ -317,8 +317,8 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board5.Text = newValue;
+                    md_Declarations.Board[Convert.ToInt32("5"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("5"), Convert.ToSingle(newValue)));
                 }
-                md_Declarations.Board[Convert.ToInt32("5"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("5"), Convert.ToSingle(newValue)));
             }
 
             else if (border == Border_Register4)
@@ -329,11 +329,11 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board1.Text = newValue;
+                    // This value is stored in slot 3, the top of the output divider ratio (slot 3 +
+                    // slot 4) / slot 4 that VOUT_Setup reads.
+                    md_Declarations.Board[Convert.ToInt32("3"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("3"), Convert.ToSingle(newValue)));
+                    if (Convert.ToDouble("3") == 3) VOUT_Setup();
                 }
-                // This value is stored in slot 3, the top of the output divider ratio (slot 3 +
-                // slot 4) / slot 4 that VOUT_Setup reads.
-                md_Declarations.Board[Convert.ToInt32("3"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("3"), Convert.ToSingle(newValue)));
-                if (Convert.ToDouble("3") == 3) VOUT_Setup();
             }
             else if (border == Border_Register5)
             {
@@ -343,11 +343,11 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board2.Text = newValue;
+                    // Slot 4 is the bottom of the output divider ratio, and a zero there divides by
+                    // zero in VOUT_Setup.
+                    md_Declarations.Board[Convert.ToInt32("4"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("4"), Convert.ToSingle(newValue)));
+                    if (Convert.ToDouble("4") == 4) VOUT_Setup();
                 }
-                // Slot 4 is the bottom of the output divider ratio, and a zero there divides by
-                // zero in VOUT_Setup.
-                md_Declarations.Board[Convert.ToInt32("4"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("4"), Convert.ToSingle(newValue)));
-                if (Convert.ToDouble("4") == 4) VOUT_Setup();
             }
             else if (border == Border_Register6)
             {
@@ -357,10 +357,10 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board3.Text = newValue;
+                    // Slot 1 is the top of the input divider ratio (slot 1 + slot 2) / slot 2.
+                    md_Declarations.Board[Convert.ToInt32("1"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("1"), Convert.ToSingle(newValue)));
+                    if (Convert.ToDouble("1") == 1) VIN_Setup();
                 }
-                // Slot 1 is the top of the input divider ratio (slot 1 + slot 2) / slot 2.
-                md_Declarations.Board[Convert.ToInt32("1"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("1"), Convert.ToSingle(newValue)));
-                if (Convert.ToDouble("1") == 1) VIN_Setup();
             }
             else if (border == Border_Register7)
             {
@@ -370,11 +370,11 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board4.Text = newValue;
+                    // Slot 2 is the bottom of the input divider ratio, so VIN_Setup must run after it
+                    // is written.
+                    md_Declarations.Board[Convert.ToInt32("2"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("2"), Convert.ToSingle(newValue)));
+                    if (Convert.ToDouble("2") == 2) VIN_Setup();
                 }
-                // Slot 2 is the bottom of the input divider ratio, so VIN_Setup must run after it
-                // is written.
-                md_Declarations.Board[Convert.ToInt32("2"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("2"), Convert.ToSingle(newValue)));
-                if (Convert.ToDouble("2") == 2) VIN_Setup();
             }
         }
         private void BorderInductor_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -420,10 +420,10 @@ namespace ADP1047_Project
             {
                 newValue = inputWindow.UserInput;
                 Board15.Text = newValue;
+                // Slot 15 is the turns ratio that IIN_Sense uses when the topology value is 1.
+                md_Declarations.Board[Convert.ToInt32("15"), Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", Convert.ToInt32("15"), Convert.ToSingle(newValue));
+                if (Convert.ToDouble("15") == 15) IIN_Sense();
             }
-            // Slot 15 is the turns ratio that IIN_Sense uses when the topology value is 1.
-            md_Declarations.Board[Convert.ToInt32("15"), Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", Convert.ToInt32("15"), Convert.ToSingle(newValue));
-            if (Convert.ToDouble("15") == 15) IIN_Sense();
         }
         private void BorderCapacitor_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {

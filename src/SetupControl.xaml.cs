@@ -564,10 +564,10 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board6.Text = th;
+                    md_Declarations.Board[Convert.ToInt32("6"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("6"), Convert.ToSingle(th)));
+                    if (Convert.ToDouble("6") == 6)
+                        IIN_Sense();
                 }
-                md_Declarations.Board[Convert.ToInt32("6"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("6"), Convert.ToSingle(th)));
-                if (Convert.ToDouble("6") == 6)
-                    IIN_Sense();
             }
             else if (border == Border_Register3)
             {
@@ -577,11 +577,11 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board1.Text = th;
-                }
 
-                md_Declarations.Board[Convert.ToInt32("1"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("1"), Convert.ToSingle(th)));
-                if (Convert.ToDouble("1") == 1)
-                    VIN_Setup();
+                    md_Declarations.Board[Convert.ToInt32("1"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("1"), Convert.ToSingle(th)));
+                    if (Convert.ToDouble("1") == 1)
+                        VIN_Setup();
+                }
             }
             else if (border == Border_Register4)
             {
@@ -591,10 +591,10 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board2.Text = th;
+                    md_Declarations.Board[Convert.ToInt32("2"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("2"), Convert.ToSingle(th)));
+                    if (Convert.ToDouble("2") == 2)
+                        VIN_Setup();
                 }
-                md_Declarations.Board[Convert.ToInt32("2"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("2"), Convert.ToSingle(th)));
-                if (Convert.ToDouble("2") == 2)
-                    VIN_Setup();
             }
             else if (border == Border_Register5)
             {
@@ -604,10 +604,10 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board3.Text = th;
+                    md_Declarations.Board[Convert.ToInt32("3"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("3"), Convert.ToSingle(th)));
+                    if (Convert.ToDouble("3") == 3)
+                        VOUT_Setup();
                 }
-                md_Declarations.Board[Convert.ToInt32("3"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("3"), Convert.ToSingle(th)));
-                if (Convert.ToDouble("3") == 3)
-                    VOUT_Setup();
 
             }
             else if (border == Border_Register6)
@@ -618,10 +618,10 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board4.Text = th;
+                    md_Declarations.Board[Convert.ToInt32("4"), Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("4"), Convert.ToSingle(th)));
+                    if (Convert.ToDouble("4") == 4)
+                        VOUT_Setup();
                 }
-                md_Declarations.Board[Convert.ToInt32("4"), Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("4"), Convert.ToSingle(th)));
-                if (Convert.ToDouble("4") == 4)
-                    VOUT_Setup();
             }
 
             else if (border == Border_Register7)
@@ -632,10 +632,10 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board7.Text = th;
+                    // Board7 feeds no scale setup. The POUT label picks up the new text on the next
+                    // mouse press or Enter.
+                    md_Declarations.Board[Convert.ToInt32("7"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("7"), Convert.ToSingle(th)));
                 }
-                // Board7 feeds no scale setup. The POUT label picks up the new text on the next
-                // mouse press or Enter.
-                md_Declarations.Board[Convert.ToInt32("7"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("7"), Convert.ToSingle(th)));
 
             }
             else if (border == Border_ILIM_Resistor)
@@ -648,9 +648,9 @@ namespace ADP1047_Project
                     // The label shows whole milliohms, while Board[12] is stored from the
                     // unrounded input.
                     ILIM_TextBlock.Text = Math.Round(Convert.ToDouble(th)).ToString();
-                }
 
-                md_Declarations.Board[Convert.ToInt32("12"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("12"), Convert.ToSingle(th)));
+                    md_Declarations.Board[Convert.ToInt32("12"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("12"), Convert.ToSingle(th)));
+                }
 
             }
 

@@ -499,11 +499,11 @@ namespace ADP1047_Project
                     // Update the register value and label with the user input
                     Board6.Text = userInput;
 
+                    md_Declarations.Board[6, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("6"), Conversions.ToSingle(userInput));
+                    // The condition is always true, so a new sense resistor always recomputes the
+                    // current scaling.
+                    if (Conversions.ToDouble("6") == 6) IIN_Sense();
                 }
-                md_Declarations.Board[6, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("6"), Conversions.ToSingle(userInput));
-                // The condition is always true, so a new sense resistor always recomputes the
-                // current scaling.
-                if (Conversions.ToDouble("6") == 6) IIN_Sense();
             }
             if (border == Border_Resistor12)
             {
@@ -523,8 +523,8 @@ namespace ADP1047_Project
                     Board12.Text = userInput;
 
 
+                    md_Declarations.Board[12, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("12"), Conversions.ToSingle(userInput));
                 }
-                md_Declarations.Board[12, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("12"), Conversions.ToSingle(userInput));
             }
             if (border == Border_Register3)
             {
@@ -544,10 +544,10 @@ namespace ADP1047_Project
                     Board1.Text = userInput;
 
 
+                    md_Declarations.Board[1, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("1"), Conversions.ToSingle(userInput));
+                    // Either VIN divider resistor changes the input scaling, so it is recomputed.
+                    if (Conversions.ToDouble("1") == 1) VIN_Setup();
                 }
-                md_Declarations.Board[1, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("1"), Conversions.ToSingle(userInput));
-                // Either VIN divider resistor changes the input scaling, so it is recomputed.
-                if (Conversions.ToDouble("1") == 1) VIN_Setup();
             }
             if (border == Border_Register4)
             {
@@ -566,9 +566,9 @@ namespace ADP1047_Project
                     Board2.Text = userInput;
 
 
+                    md_Declarations.Board[2, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("2"), Conversions.ToSingle(userInput));
+                    if (Conversions.ToDouble("2") == 2) VIN_Setup();
                 }
-                md_Declarations.Board[2, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("2"), Conversions.ToSingle(userInput));
-                if (Conversions.ToDouble("2") == 2) VIN_Setup();
             }
             if (border == Border_Register5)
             {
@@ -587,10 +587,10 @@ namespace ADP1047_Project
                     Board3.Text = userInput;
 
 
+                    md_Declarations.Board[3, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("3"), Conversions.ToSingle(userInput));
+                    // Either VOUT divider resistor changes the output scaling, so it is recomputed.
+                    if (Conversions.ToDouble("3") == 3) VOUT_Setup();
                 }
-                md_Declarations.Board[3, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("3"), Conversions.ToSingle(userInput));
-                // Either VOUT divider resistor changes the output scaling, so it is recomputed.
-                if (Conversions.ToDouble("3") == 3) VOUT_Setup();
             }
             if (border == Border_Register6)
             {
@@ -609,9 +609,9 @@ namespace ADP1047_Project
                     Board4.Text = userInput;
 
 
+                    md_Declarations.Board[4, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("4"), Conversions.ToSingle(userInput));
+                    if (Conversions.ToDouble("4") == 4) VOUT_Setup();
                 }
-                md_Declarations.Board[4, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("4"), Conversions.ToSingle(userInput));
-                if (Conversions.ToDouble("4") == 4) VOUT_Setup();
             }
             if (border == Border_Register7)
             {
@@ -630,10 +630,10 @@ namespace ADP1047_Project
                     Board7.Text = userInput;
 
 
+                    // Board7 only feeds the POUT label, which refreshes on Enter or when the page
+                    // loads.
+                    md_Declarations.Board[7, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("7"), Conversions.ToSingle(userInput));
                 }
-                // Board7 only feeds the POUT label, which refreshes on Enter or when the page
-                // loads.
-                md_Declarations.Board[7, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("7"), Conversions.ToSingle(userInput));
             }
         }
         private void BorderInductor_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
