@@ -251,6 +251,17 @@ namespace ADP1047_Project
                             md_Declarations.Board[14, Convert.ToInt32(Name)] = Convert.ToSingle("0");
                             md_Declarations.Topo[Convert.ToInt32(Name)] = Convert.ToInt32("0");
                             md_Conversion.Set_Val("Topo", Convert.ToInt32(Name));
+                            // Only Yes then replaces this page with SetupControl48.
+                            Window w = Application.Current.MainWindow;
+                            (w as MainWindow).MainTab.Items.Clear();
+
+                            var setup = new SetupControl48();
+                            _tabUserPage = new TabItem { Content = setup };
+                            (w as MainWindow).MainTab.Items.Add(_tabUserPage);
+                            (w as MainWindow).MainTab.Items.Refresh();
+                            (w as MainWindow).BridgelessSetup(setup);
+                            (w as MainWindow).previousUserControls.Pop();
+                            (w as MainWindow).previousUserControls.Push(setup);
                             break;
                         case MessageBoxResult.No:
                             Form_Setup();
@@ -258,17 +269,6 @@ namespace ADP1047_Project
                         case MessageBoxResult.Cancel:
                             break;
                     }
-                    // Whatever the answer, this page is then replaced by SetupControl48.
-                    Window w = Application.Current.MainWindow;
-                    (w as MainWindow).MainTab.Items.Clear();
-
-                    var setup = new SetupControl48();
-                    _tabUserPage = new TabItem { Content = setup };
-                    (w as MainWindow).MainTab.Items.Add(_tabUserPage);
-                    (w as MainWindow).MainTab.Items.Refresh();
-                    (w as MainWindow).BridgelessSetup(setup);
-                    (w as MainWindow).previousUserControls.Pop();
-                    (w as MainWindow).previousUserControls.Push(setup);
                 }
                 else {
                     if (md_Declarations.Dev_Type == "ADP1048") {

@@ -358,28 +358,28 @@ namespace ADP1047_Project
                             md_Declarations.Board[14, Conversions.ToInteger(Name)] = Conversions.ToSingle("1");
                             md_Declarations.Topo[Conversions.ToInteger(Name)] = Conversions.ToInteger("1");
                             md_Conversion.Set_Val("Topo", Conversions.ToInteger(Name));
+                            (mainWindow as MainWindow).MainTab.Items.Clear();
+                            // The tab is replaced with the bridgeless page, and the top entry of
+                            // previousUserControls is swapped for the new page.
+                            BridgelessSetupControl48 userControl = new BridgelessSetupControl48();
+                            // Create a new TabItem
+                            _tabUserPage = new TabItem
+                            {
+                                Content = userControl
+                            };
+
+                            // Add the new TabItem to the TabControl
+
+                            (mainWindow as MainWindow).MainTab.Items.Add(_tabUserPage);
+                            (mainWindow as MainWindow).MainTab.Items.Refresh();
+                            (mainWindow as MainWindow).BridgelessSetup(userControl);
+                            (mainWindow as MainWindow).previousUserControls.Pop();
+                            (mainWindow as MainWindow).previousUserControls.Push(userControl);
                             break;
                         case MessageBoxResult.No:
                             Form_Setup();
                             break;
                     }
-                    (mainWindow as MainWindow).MainTab.Items.Clear();
-                    // The tab is replaced with the bridgeless page, and the top entry of
-                    // previousUserControls is swapped for the new page.
-                    BridgelessSetupControl48 userControl = new BridgelessSetupControl48();
-                    // Create a new TabItem
-                    _tabUserPage = new TabItem
-                    {
-                        Content = userControl
-                    };
-
-                    // Add the new TabItem to the TabControl
-
-                    (mainWindow as MainWindow).MainTab.Items.Add(_tabUserPage);
-                    (mainWindow as MainWindow).MainTab.Items.Refresh();
-                    (mainWindow as MainWindow).BridgelessSetup(userControl);
-                    (mainWindow as MainWindow).previousUserControls.Pop();
-                    (mainWindow as MainWindow).previousUserControls.Push(userControl);
                 }
                 else
                 {

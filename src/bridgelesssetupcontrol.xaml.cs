@@ -199,30 +199,28 @@ namespace ADP1047_Project
                 string inputValue = inputWindow.SelectedOption;
                 if (inputValue == "Interleaved")
                 {
-                    // Whatever the answer, Cancel included, the page below is swapped for
-                    // SetupControl48. Only Yes writes index 14 and Topo, and No only refreshes the
-                    // display.
+                    // Only Yes writes index 14 and Topo and swaps the page below for
+                    // SetupControl48, and No only refreshes the display.
                     var interleaveResult = System.Windows.MessageBox.Show("Changing the topology will change the PWM settings, Do you want to proceed?", "Warning", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
                     switch (interleaveResult)
                     {
                         case MessageBoxResult.Yes:
                             md_Declarations.Board[Conversions.ToInteger("14"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("14"), Conversions.ToSingle("0"));
                             md_Declarations.Topo[Conversions.ToInteger(Name)] = Conversions.ToInteger("0");
+                            var mainWindows = Application.Current.MainWindow;
+                            ((MainWindow)mainWindows).MainTab.Items.Clear();
+                            var control = new SetupControl48();
+                            _tabUserPage = new TabItem() { Content = control };
+                            ((MainWindow)mainWindows).MainTab.Items.Add(_tabUserPage);
+                            ((MainWindow)mainWindows).MainTab.Items.Refresh();
+                            ((MainWindow)mainWindows).BridgelessSetup(control);
+                            ((MainWindow)mainWindows).previousUserControls.Pop();
+                            ((MainWindow)mainWindows).previousUserControls.Push(control);
                             break;
                         case MessageBoxResult.No:
                             Form_Setup();
                             break;
                     }
-
-                    var mainWindows = Application.Current.MainWindow;
-                    ((MainWindow)mainWindows).MainTab.Items.Clear();
-                    var control = new SetupControl48();
-                    _tabUserPage = new TabItem() { Content = control };
-                    ((MainWindow)mainWindows).MainTab.Items.Add(_tabUserPage);
-                    ((MainWindow)mainWindows).MainTab.Items.Refresh();
-                    ((MainWindow)mainWindows).BridgelessSetup(control);
-                    ((MainWindow)mainWindows).previousUserControls.Pop();
-                    ((MainWindow)mainWindows).previousUserControls.Push(control);
                 }
                 else if (md_Declarations.Dev_Type == "ADP1048")
                 {
