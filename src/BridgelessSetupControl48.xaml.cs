@@ -272,9 +272,9 @@ namespace ADP1047_Project
                 }
                 else {
                     if (md_Declarations.Dev_Type == "ADP1048") {
-                        // Only the ADP1048 stores the converted form of 0 in slot 14. The ADP1047
+                        // Only the ADP1048 stores the converted form of 1 in slot 14. The ADP1047
                         // keeps its current value.
-                        md_Declarations.Board[Convert.ToInt32("14"), Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", Convert.ToInt32("14"), Convert.ToSingle("0"));
+                        md_Declarations.Board[Convert.ToInt32("14"), Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", Convert.ToInt32("14"), Convert.ToSingle("1"));
                     }
                 }
             }
