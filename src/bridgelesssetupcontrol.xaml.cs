@@ -247,14 +247,13 @@ namespace ADP1047_Project
                     if (inputWindow.ShowDialog() == true)
                     {
                         data = inputWindow.UserInput;
-                        // The text shows the rounded value, but Board gets the unrounded input,
-                        // and the (int) cast truncates the converted result. For example, entering
-                        // 4.7 shows 5 while 4.7 is converted.
+                        // The text shows the rounded value, but Board gets the unrounded input.
+                        // For example, entering 4.7 shows 5 while 4.7 is converted.
                         Board7.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     // data stays null when the dialog is cancelled, which leaves Board unchanged.
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("7"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("7"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("7"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("7"), Conversions.ToSingle(data));
                 }
                 else if (border == Border_Register2)
                 {
@@ -266,7 +265,7 @@ namespace ADP1047_Project
                         Board6.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("6"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("6"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("6"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("6"), Conversions.ToSingle(data));
                     // This condition always holds, so the IIN scaling is recomputed even after a
                     // cancel.
                     if (Conversions.ToDouble("6") == 6)
@@ -282,7 +281,7 @@ namespace ADP1047_Project
                         Board5.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("5"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("5"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("5"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("5"), Conversions.ToSingle(data));
 
                 }
                 else if (border == Border_Register4)
@@ -295,7 +294,7 @@ namespace ADP1047_Project
                         Board1.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("3"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("3"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("3"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("3"), Conversions.ToSingle(data));
                     // Indices 3 and 4 form the VOUT divider, so editing either one needs the VOUT
                     // scaling recomputed.
                     if (Conversions.ToDouble("3") == 3)
@@ -311,7 +310,7 @@ namespace ADP1047_Project
                         Board2.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("4"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("4"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("4"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("4"), Conversions.ToSingle(data));
                     if (Conversions.ToDouble("4") == 4)
                         VOUT_Setup();
                 }
@@ -325,7 +324,7 @@ namespace ADP1047_Project
                         Board3.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("1"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("1"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("1"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("1"), Conversions.ToSingle(data));
                     // Indices 1 and 2 form the VIN divider, so editing either one needs the VIN
                     // scaling recomputed.
                     if (Conversions.ToDouble("1") == 1)
@@ -341,7 +340,7 @@ namespace ADP1047_Project
                         Board4.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("2"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("2"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("2"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("2"), Conversions.ToSingle(data));
                     if (Conversions.ToDouble("2") == 2)
                         VIN_Setup();
                 }
@@ -367,8 +366,8 @@ namespace ADP1047_Project
                     }
                     // Board is written even when the sender is not Border_Inductor. Only the text
                     // update depends on that check.
-                    md_Declarations.Board[Conversions.ToInteger("8"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("8"), Conversions.ToSingle(data1));
-                    md_Declarations.Board[Conversions.ToInteger("9"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("9"), Conversions.ToSingle(data2));
+                    md_Declarations.Board[Conversions.ToInteger("8"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("8"), Conversions.ToSingle(data1));
+                    md_Declarations.Board[Conversions.ToInteger("9"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("9"), Conversions.ToSingle(data2));
                 }
             }
         }
@@ -384,7 +383,7 @@ namespace ADP1047_Project
                 Board15.Text = Math.Round(Convert.ToDouble(data)).ToString();
             }
             if (data != null)
-                md_Declarations.Board[Conversions.ToInteger("15"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("15"), Conversions.ToSingle(data));
+                md_Declarations.Board[Conversions.ToInteger("15"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("15"), Conversions.ToSingle(data));
             // This is always true, so the IIN scaling is redone after every click, cancelled or
             // not. The turns count feeds the turns ratio there.
             if (Conversions.ToDouble("15") == 15)
@@ -407,8 +406,8 @@ namespace ADP1047_Project
                         Board18.Text = data1;
                         Board19.Text = data2;
                     }
-                    md_Declarations.Board[Conversions.ToInteger("18"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("18"), Conversions.ToSingle(data1));
-                    md_Declarations.Board[Conversions.ToInteger("19"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("19"), Conversions.ToSingle(data2));
+                    md_Declarations.Board[Conversions.ToInteger("18"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("18"), Conversions.ToSingle(data1));
+                    md_Declarations.Board[Conversions.ToInteger("19"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("19"), Conversions.ToSingle(data2));
                 }
             }
         }
