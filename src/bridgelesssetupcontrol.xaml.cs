@@ -432,6 +432,7 @@ namespace ADP1047_Project
             tempVIN = md_Conversion.EXP_Select(VIN_ConvGain, 1024);
             md_Declarations.VIN_Scale_Exponent[Conversions.ToInteger(Name)] = tempVIN;
             md_Declarations.VIN_Scale_Mantissa[Conversions.ToInteger(Name)] = (float)(VIN_ConvGain / Math.Pow(2d, tempVIN));
+            md_Conversion.Set_Val("VIN_Settings", Conversions.ToInteger(Name));
         }
 
         public void IIN_Sense()
@@ -501,6 +502,10 @@ namespace ADP1047_Project
             }
             md_Declarations.IIN_Sense_Exponent[Conversions.ToInteger(Name)] = tempIIN;
             md_Declarations.IIN_Sense_Mantissa[Conversions.ToInteger(Name)] = (float)(tempRatio / Math.Pow(2d, tempIIN));
+            md_Conversion.Set_Val("IIN Sense", Conversions.ToInteger(Name));
+            md_Conversion.Get_Val("CS Range", Conversions.ToInteger(Name));
+            md_Declarations.IIN_Settings_Exponent[Conversions.ToInteger(Name)] = md_Conversion.IIN_Settings(md_Declarations.CS_Range_Val[Conversions.ToInteger(Name)]);
+            md_Conversion.Set_Val("IIN Settings", Conversions.ToInteger(Name));
         }
 
         public void VOUT_Setup()
@@ -566,6 +571,7 @@ namespace ADP1047_Project
             }
             md_Declarations.VOUT_Scale_Exponent_L[Conversions.ToInteger(Name)] = tempVOUT;
             md_Declarations.VOUT_Scale_Mantissa_L[Conversions.ToInteger(Name)] = (float)(VOUT_ConvGain / Math.Pow(2d, tempVOUT));
+            md_Conversion.Set_Val("VOUT_Settings", Conversions.ToInteger(Name));
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
