@@ -200,7 +200,7 @@ namespace ADP1047_Project
                 if (inputValue == "Interleaved")
                 {
                     // Only Yes writes index 14 and Topo and swaps the page below for
-                    // SetupControl48, and No only refreshes the display.
+                    // SetupControl, and No only refreshes the display.
                     var interleaveResult = System.Windows.MessageBox.Show("Changing the topology will change the PWM settings, Do you want to proceed?", "Warning", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
                     switch (interleaveResult)
                     {
@@ -209,7 +209,7 @@ namespace ADP1047_Project
                             md_Declarations.Topo[Conversions.ToInteger(Name)] = Conversions.ToInteger("0");
                             var mainWindows = Application.Current.MainWindow;
                             ((MainWindow)mainWindows).MainTab.Items.Clear();
-                            var control = new SetupControl48();
+                            var control = new SetupControl();
                             _tabUserPage = new TabItem() { Content = control };
                             ((MainWindow)mainWindows).MainTab.Items.Add(_tabUserPage);
                             ((MainWindow)mainWindows).MainTab.Items.Refresh();
