@@ -323,12 +323,12 @@ namespace ADP1047_Project
 
             else if (border == Border_Register4)
             {
-                inputWindow.Value = Board1.Text;
+                inputWindow.Value = Board3.Text;
                 inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                 if (inputWindow.ShowDialog() == true)
                 {
                     newValue = inputWindow.UserInput;
-                    Board1.Text = newValue;
+                    Board3.Text = newValue;
                     // This value is stored in slot 3, the top of the output divider ratio (slot 3 +
                     // slot 4) / slot 4 that VOUT_Setup reads.
                     md_Declarations.Board[Convert.ToInt32("3"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("3"), Convert.ToSingle(newValue)));
@@ -337,12 +337,12 @@ namespace ADP1047_Project
             }
             else if (border == Border_Register5)
             {
-                inputWindow.Value = Board2.Text;
+                inputWindow.Value = Board4.Text;
                 inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                 if (inputWindow.ShowDialog() == true)
                 {
                     newValue = inputWindow.UserInput;
-                    Board2.Text = newValue;
+                    Board4.Text = newValue;
                     // Slot 4 is the bottom of the output divider ratio, and a zero there divides by
                     // zero in VOUT_Setup.
                     md_Declarations.Board[Convert.ToInt32("4"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("4"), Convert.ToSingle(newValue)));
@@ -351,12 +351,12 @@ namespace ADP1047_Project
             }
             else if (border == Border_Register6)
             {
-                inputWindow.Value = Board3.Text;
+                inputWindow.Value = Board1.Text;
                 inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                 if (inputWindow.ShowDialog() == true)
                 {
                     newValue = inputWindow.UserInput;
-                    Board3.Text = newValue;
+                    Board1.Text = newValue;
                     // Slot 1 is the top of the input divider ratio (slot 1 + slot 2) / slot 2.
                     md_Declarations.Board[Convert.ToInt32("1"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("1"), Convert.ToSingle(newValue)));
                     if (Convert.ToDouble("1") == 1) VIN_Setup();
@@ -364,12 +364,12 @@ namespace ADP1047_Project
             }
             else if (border == Border_Register7)
             {
-                inputWindow.Value = Board4.Text;
+                inputWindow.Value = Board2.Text;
                 inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                 if (inputWindow.ShowDialog() == true)
                 {
                     newValue = inputWindow.UserInput;
-                    Board4.Text = newValue;
+                    Board2.Text = newValue;
                     // Slot 2 is the bottom of the input divider ratio, so VIN_Setup must run after it
                     // is written.
                     md_Declarations.Board[Convert.ToInt32("2"), Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", Convert.ToInt32("2"), Convert.ToSingle(newValue)));

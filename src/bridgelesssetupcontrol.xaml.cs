@@ -286,12 +286,12 @@ namespace ADP1047_Project
                 }
                 else if (border == Border_Register4)
                 {
-                    inputWindow.Value = Board1.Text;
+                    inputWindow.Value = Board3.Text;
                     inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                     if (inputWindow.ShowDialog() == true)
                     {
                         data = inputWindow.UserInput;
-                        Board1.Text = Math.Round(Convert.ToDouble(data)).ToString();
+                        Board3.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
                         md_Declarations.Board[Conversions.ToInteger("3"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("3"), Conversions.ToSingle(data));
@@ -302,12 +302,12 @@ namespace ADP1047_Project
                 }
                 else if (border == Border_Register5)
                 {
-                    inputWindow.Value = Board2.Text;
+                    inputWindow.Value = Board4.Text;
                     inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                     if (inputWindow.ShowDialog() == true)
                     {
                         data = inputWindow.UserInput;
-                        Board2.Text = Math.Round(Convert.ToDouble(data)).ToString();
+                        Board4.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
                         md_Declarations.Board[Conversions.ToInteger("4"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("4"), Conversions.ToSingle(data));
@@ -316,12 +316,12 @@ namespace ADP1047_Project
                 }
                 else if (border == Border_Register6)
                 {
-                    inputWindow.Value = Board3.Text;
+                    inputWindow.Value = Board1.Text;
                     inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                     if (inputWindow.ShowDialog() == true)
                     {
                         data = inputWindow.UserInput;
-                        Board3.Text = Math.Round(Convert.ToDouble(data)).ToString();
+                        Board1.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
                         md_Declarations.Board[Conversions.ToInteger("1"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("1"), Conversions.ToSingle(data));
@@ -332,12 +332,12 @@ namespace ADP1047_Project
                 }
                 else if (border == Border_Register7)
                 {
-                    inputWindow.Value = Board4.Text;
+                    inputWindow.Value = Board2.Text;
                     inputWindow.CSTrim_frm = KOhmTextBlock.Text;
                     if (inputWindow.ShowDialog() == true)
                     {
                         data = inputWindow.UserInput;
-                        Board4.Text = Math.Round(Convert.ToDouble(data)).ToString();
+                        Board2.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
                         md_Declarations.Board[Conversions.ToInteger("2"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("2"), Conversions.ToSingle(data));
