@@ -199,30 +199,28 @@ namespace ADP1047_Project
                 string inputValue = inputWindow.SelectedOption;
                 if (inputValue == "Interleaved")
                 {
-                    // Whatever the answer, Cancel included, the page below is swapped for
-                    // SetupControl48. Only Yes writes index 14 and Topo, and No only refreshes the
-                    // display.
+                    // Only Yes writes index 14 and Topo and swaps the page below for
+                    // SetupControl, and No only refreshes the display.
                     var interleaveResult = System.Windows.MessageBox.Show("Changing the topology will change the PWM settings, Do you want to proceed?", "Warning", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
                     switch (interleaveResult)
                     {
                         case MessageBoxResult.Yes:
                             md_Declarations.Board[Conversions.ToInteger("14"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("14"), Conversions.ToSingle("0"));
                             md_Declarations.Topo[Conversions.ToInteger(Name)] = Conversions.ToInteger("0");
+                            var mainWindows = Application.Current.MainWindow;
+                            ((MainWindow)mainWindows).MainTab.Items.Clear();
+                            var control = new SetupControl();
+                            _tabUserPage = new TabItem() { Content = control };
+                            ((MainWindow)mainWindows).MainTab.Items.Add(_tabUserPage);
+                            ((MainWindow)mainWindows).MainTab.Items.Refresh();
+                            ((MainWindow)mainWindows).BridgelessSetup(control);
+                            ((MainWindow)mainWindows).previousUserControls.Pop();
+                            ((MainWindow)mainWindows).previousUserControls.Push(control);
                             break;
                         case MessageBoxResult.No:
                             Form_Setup();
                             break;
                     }
-
-                    var mainWindows = Application.Current.MainWindow;
-                    ((MainWindow)mainWindows).MainTab.Items.Clear();
-                    var control = new SetupControl48();
-                    _tabUserPage = new TabItem() { Content = control };
-                    ((MainWindow)mainWindows).MainTab.Items.Add(_tabUserPage);
-                    ((MainWindow)mainWindows).MainTab.Items.Refresh();
-                    ((MainWindow)mainWindows).BridgelessSetup(control);
-                    ((MainWindow)mainWindows).previousUserControls.Pop();
-                    ((MainWindow)mainWindows).previousUserControls.Push(control);
                 }
                 else if (md_Declarations.Dev_Type == "ADP1048")
                 {
@@ -249,14 +247,13 @@ namespace ADP1047_Project
                     if (inputWindow.ShowDialog() == true)
                     {
                         data = inputWindow.UserInput;
-                        // The text shows the rounded value, but Board gets the unrounded input,
-                        // and the (int) cast truncates the converted result. For example, entering
-                        // 4.7 shows 5 while 4.7 is converted.
+                        // The text shows the rounded value, but Board gets the unrounded input.
+                        // For example, entering 4.7 shows 5 while 4.7 is converted.
                         Board7.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     // data stays null when the dialog is cancelled, which leaves Board unchanged.
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("7"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("7"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("7"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("7"), Conversions.ToSingle(data));
                 }
                 else if (border == Border_Register2)
                 {
@@ -268,7 +265,7 @@ namespace ADP1047_Project
                         Board6.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("6"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("6"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("6"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("6"), Conversions.ToSingle(data));
                     // This condition always holds, so the IIN scaling is recomputed even after a
                     // cancel.
                     if (Conversions.ToDouble("6") == 6)
@@ -284,40 +281,10 @@ namespace ADP1047_Project
                         Board5.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("5"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("5"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("5"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("5"), Conversions.ToSingle(data));
 
                 }
                 else if (border == Border_Register4)
-                {
-                    inputWindow.Value = Board1.Text;
-                    inputWindow.CSTrim_frm = KOhmTextBlock.Text;
-                    if (inputWindow.ShowDialog() == true)
-                    {
-                        data = inputWindow.UserInput;
-                        Board1.Text = Math.Round(Convert.ToDouble(data)).ToString();
-                    }
-                    if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("3"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("3"), Conversions.ToSingle(data));
-                    // Indices 3 and 4 form the VOUT divider, so editing either one needs the VOUT
-                    // scaling recomputed.
-                    if (Conversions.ToDouble("3") == 3)
-                        VOUT_Setup();
-                }
-                else if (border == Border_Register5)
-                {
-                    inputWindow.Value = Board2.Text;
-                    inputWindow.CSTrim_frm = KOhmTextBlock.Text;
-                    if (inputWindow.ShowDialog() == true)
-                    {
-                        data = inputWindow.UserInput;
-                        Board2.Text = Math.Round(Convert.ToDouble(data)).ToString();
-                    }
-                    if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("4"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("4"), Conversions.ToSingle(data));
-                    if (Conversions.ToDouble("4") == 4)
-                        VOUT_Setup();
-                }
-                else if (border == Border_Register6)
                 {
                     inputWindow.Value = Board3.Text;
                     inputWindow.CSTrim_frm = KOhmTextBlock.Text;
@@ -327,13 +294,13 @@ namespace ADP1047_Project
                         Board3.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("1"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("1"), Conversions.ToSingle(data));
-                    // Indices 1 and 2 form the VIN divider, so editing either one needs the VIN
+                        md_Declarations.Board[Conversions.ToInteger("3"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("3"), Conversions.ToSingle(data));
+                    // Indices 3 and 4 form the VOUT divider, so editing either one needs the VOUT
                     // scaling recomputed.
-                    if (Conversions.ToDouble("1") == 1)
-                        VIN_Setup();
+                    if (Conversions.ToDouble("3") == 3)
+                        VOUT_Setup();
                 }
-                else if (border == Border_Register7)
+                else if (border == Border_Register5)
                 {
                     inputWindow.Value = Board4.Text;
                     inputWindow.CSTrim_frm = KOhmTextBlock.Text;
@@ -343,7 +310,37 @@ namespace ADP1047_Project
                         Board4.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("2"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("2"), Conversions.ToSingle(data));
+                        md_Declarations.Board[Conversions.ToInteger("4"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("4"), Conversions.ToSingle(data));
+                    if (Conversions.ToDouble("4") == 4)
+                        VOUT_Setup();
+                }
+                else if (border == Border_Register6)
+                {
+                    inputWindow.Value = Board1.Text;
+                    inputWindow.CSTrim_frm = KOhmTextBlock.Text;
+                    if (inputWindow.ShowDialog() == true)
+                    {
+                        data = inputWindow.UserInput;
+                        Board1.Text = Math.Round(Convert.ToDouble(data)).ToString();
+                    }
+                    if (data != null)
+                        md_Declarations.Board[Conversions.ToInteger("1"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("1"), Conversions.ToSingle(data));
+                    // Indices 1 and 2 form the VIN divider, so editing either one needs the VIN
+                    // scaling recomputed.
+                    if (Conversions.ToDouble("1") == 1)
+                        VIN_Setup();
+                }
+                else if (border == Border_Register7)
+                {
+                    inputWindow.Value = Board2.Text;
+                    inputWindow.CSTrim_frm = KOhmTextBlock.Text;
+                    if (inputWindow.ShowDialog() == true)
+                    {
+                        data = inputWindow.UserInput;
+                        Board2.Text = Math.Round(Convert.ToDouble(data)).ToString();
+                    }
+                    if (data != null)
+                        md_Declarations.Board[Conversions.ToInteger("2"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("2"), Conversions.ToSingle(data));
                     if (Conversions.ToDouble("2") == 2)
                         VIN_Setup();
                 }
@@ -369,8 +366,8 @@ namespace ADP1047_Project
                     }
                     // Board is written even when the sender is not Border_Inductor. Only the text
                     // update depends on that check.
-                    md_Declarations.Board[Conversions.ToInteger("8"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("8"), Conversions.ToSingle(data1));
-                    md_Declarations.Board[Conversions.ToInteger("9"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("9"), Conversions.ToSingle(data2));
+                    md_Declarations.Board[Conversions.ToInteger("8"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("8"), Conversions.ToSingle(data1));
+                    md_Declarations.Board[Conversions.ToInteger("9"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("9"), Conversions.ToSingle(data2));
                 }
             }
         }
@@ -386,7 +383,7 @@ namespace ADP1047_Project
                 Board15.Text = Math.Round(Convert.ToDouble(data)).ToString();
             }
             if (data != null)
-                md_Declarations.Board[Conversions.ToInteger("15"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("15"), Conversions.ToSingle(data));
+                md_Declarations.Board[Conversions.ToInteger("15"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("15"), Conversions.ToSingle(data));
             // This is always true, so the IIN scaling is redone after every click, cancelled or
             // not. The turns count feeds the turns ratio there.
             if (Conversions.ToDouble("15") == 15)
@@ -409,8 +406,8 @@ namespace ADP1047_Project
                         Board18.Text = data1;
                         Board19.Text = data2;
                     }
-                    md_Declarations.Board[Conversions.ToInteger("18"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("18"), Conversions.ToSingle(data1));
-                    md_Declarations.Board[Conversions.ToInteger("19"), Conversions.ToInteger(Name)] = (int)md_Conversion.Board_Conversion("Val", Conversions.ToInteger("19"), Conversions.ToSingle(data2));
+                    md_Declarations.Board[Conversions.ToInteger("18"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("18"), Conversions.ToSingle(data1));
+                    md_Declarations.Board[Conversions.ToInteger("19"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("19"), Conversions.ToSingle(data2));
                 }
             }
         }
@@ -435,6 +432,7 @@ namespace ADP1047_Project
             tempVIN = md_Conversion.EXP_Select(VIN_ConvGain, 1024);
             md_Declarations.VIN_Scale_Exponent[Conversions.ToInteger(Name)] = tempVIN;
             md_Declarations.VIN_Scale_Mantissa[Conversions.ToInteger(Name)] = (float)(VIN_ConvGain / Math.Pow(2d, tempVIN));
+            md_Conversion.Set_Val("VIN_Settings", Conversions.ToInteger(Name));
         }
 
         public void IIN_Sense()
@@ -504,6 +502,10 @@ namespace ADP1047_Project
             }
             md_Declarations.IIN_Sense_Exponent[Conversions.ToInteger(Name)] = tempIIN;
             md_Declarations.IIN_Sense_Mantissa[Conversions.ToInteger(Name)] = (float)(tempRatio / Math.Pow(2d, tempIIN));
+            md_Conversion.Set_Val("IIN Sense", Conversions.ToInteger(Name));
+            md_Conversion.Get_Val("CS Range", Conversions.ToInteger(Name));
+            md_Declarations.IIN_Settings_Exponent[Conversions.ToInteger(Name)] = md_Conversion.IIN_Settings(md_Declarations.CS_Range_Val[Conversions.ToInteger(Name)]);
+            md_Conversion.Set_Val("IIN Settings", Conversions.ToInteger(Name));
         }
 
         public void VOUT_Setup()
@@ -569,6 +571,7 @@ namespace ADP1047_Project
             }
             md_Declarations.VOUT_Scale_Exponent_L[Conversions.ToInteger(Name)] = tempVOUT;
             md_Declarations.VOUT_Scale_Mantissa_L[Conversions.ToInteger(Name)] = (float)(VOUT_ConvGain / Math.Pow(2d, tempVOUT));
+            md_Conversion.Set_Val("VOUT_Settings", Conversions.ToInteger(Name));
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
