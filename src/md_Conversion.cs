@@ -395,7 +395,7 @@ internal class md_Conversion
                         }
                         else
                         {
-                            md_Declarations.ModE[(int)Math.Round(floatA), id] = true;
+                            md_Declarations.ModE[(int)Math.Round(floatA), id] = false;
                         }
 
                         floatA = floatA + 1;
@@ -416,7 +416,7 @@ internal class md_Conversion
                         }
                         else
                         {
-                            md_Declarations.ModS[(int)Math.Round(floatA), id] = true;
+                            md_Declarations.ModS[(int)Math.Round(floatA), id] = false;
                         }
                         floatA = floatA + 1;
                     }
@@ -1659,7 +1659,7 @@ internal class md_Conversion
                     n = 0;
                     while (n <= 3)
                     {
-                        intA = Conversions.ToInteger(Interaction.IIf(md_Declarations.ModE[n, id], 1, 1));
+                        intA = Conversions.ToInteger(Interaction.IIf(md_Declarations.ModE[n, id], 1, 0));
                         In_Range = md_Aardvark_RALDAREN.I2C(id, 65037 + n * 2, "W", 1, 1, ref intA);
                         n++;
                     }
@@ -1672,7 +1672,7 @@ internal class md_Conversion
                     n = 0;
                     while (n <= 3)
                     {
-                        intA = Conversions.ToInteger(Interaction.IIf(md_Declarations.ModS[n, id], 1, 1));
+                        intA = Conversions.ToInteger(Interaction.IIf(md_Declarations.ModS[n, id], 1, 0));
                         In_Range = md_Aardvark_RALDAREN.I2C(id, 65037 + n * 2, "W", 0, 0, ref intA);
                         n++;
                     }
