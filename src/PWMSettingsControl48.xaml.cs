@@ -1684,6 +1684,7 @@ namespace ADP1047_Project
                     else
                     {
                         e.Handled = true;
+                        return;
                     }
                 }
             }
