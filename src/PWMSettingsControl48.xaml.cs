@@ -104,6 +104,7 @@ namespace ADP1047_Project
                 // the ns value.
                 cmb_MONT.Items.Insert(i, i * 80);
             }            
+            cmb_Gain.Items.Clear();
             for (int i = 0; i <= 127; i++)
             {
                 cmb_Gain.Items.Insert(i, i);
