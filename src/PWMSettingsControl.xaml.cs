@@ -1302,6 +1302,7 @@ namespace ADP1047_Project
         /// </summary>
         private void AdvanceSetting_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            Reset_Advn_Val();
             if (sender is System.Windows.Controls.RadioButton rdbt)
             {
                 Synv_rect.Visibility = Visibility.Visible;

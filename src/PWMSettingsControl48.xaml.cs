@@ -1176,6 +1176,7 @@ namespace ADP1047_Project
 
         private void AdvanceSetting_Click(object sender, RoutedEventArgs e)
         {
+            Reset_Advn_Val();
             if (sender is RadioButton)
             {
                 RadioButton temp = sender as RadioButton;
