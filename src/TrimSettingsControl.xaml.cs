@@ -35,6 +35,7 @@ namespace ADP1047_Project
 			timer = new System.Windows.Threading.DispatcherTimer();
 			timer.Interval = TimeSpan.FromSeconds(1.0);
 			timer.Tick += Timer_Tick;
+			md_Conversion.Unlock_Test(Conversions.ToInteger(Name));
 			// Trims are read from the device before the text boxes are filled, so the boxes show
 			// current device values.
 			this.Get_Values();
