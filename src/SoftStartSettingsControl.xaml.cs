@@ -712,7 +712,7 @@ namespace ADP1047_Project
         {
             if(issetup == true)
             {
-                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(FVL.IsChecked.Value);    //true = 1 false = 0
+                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(NVL.IsChecked.Value);    //true = 1 false = 0
 
                 //save all changes
                 bool olk = md_Conversion.Set_Val("SS Loop", Convert.ToInt32(Name));
@@ -723,7 +723,7 @@ namespace ADP1047_Project
         {
             if(issetup == true)
             {
-                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(FVL.IsChecked.Value);    //true = 1 false = 0
+                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(NVL.IsChecked.Value);    //true = 1 false = 0
 
                 //save all changes
                 bool olk = md_Conversion.Set_Val("SS Loop", Convert.ToInt32(Name));
