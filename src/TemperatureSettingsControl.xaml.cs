@@ -248,10 +248,10 @@ namespace ADP1047_Project
                 currentObject.CustomConnectionLine(GridX, currentObject.ConnectionLine.Y1, 535, calculateCurrentY(startY, currentObject.current, mulFactor));
 
 
-                // Converts the line's pixel height back to steps without rounding. The int cast
-                // below truncates, so 107.9 steps are stored as 107.
-                var CurrentY = Math.Abs((roundNumber(startY) - roundNumber(currentObject.FrontLine.Y1)) * mulFactor) / 3.125 ;
-                currentObject.Current = CurrentY;
+                // Converts the line's pixel height back to whole steps, rounded as in the drag
+                // handler, so 107.9 steps are stored as 108.
+                var CurrentY = Math.Round(Math.Abs((roundNumber(startY) - roundNumber(currentObject.FrontLine.Y1)) * mulFactor) / 3.125);
+                currentObject.Current = CurrentY * 3.125;
   
                 original_val = txt.Text;
 
