@@ -575,9 +575,10 @@ namespace ADP1047_Project
             float retval = 0;
             if (val > 294)
                 val = 294;
-            // This is the inverse of V_2_Y. The cast truncates, so a y that maps to 1103.99 yields
-            // 1103, and any y below 294 is treated as 294, which gives about minValueDrag.
-            retval = (int)((maxValueDrag - minValueDrag) / 272.68 * (293.9f - val) + minValueDrag);
+            // This is the inverse of V_2_Y. It is not truncated, so a y that maps to 1103.99 yields
+            // 1103.99 and the callers round it to 1104; any y above 294 is treated as 294, which
+            // gives about minValueDrag.
+            retval = (float)((maxValueDrag - minValueDrag) / 272.68 * (293.9f - val) + minValueDrag);
             return retval;
         }
 
@@ -835,23 +836,23 @@ namespace ADP1047_Project
             {
                 ind = 2;
                 t = "VOHL = ";
-                // The left thresholds are stored one above the clamped value, rounded away from
-                // zero. The right thresholds in ChangeLabelValueR are stored without that offset.
-                md_Declarations.VOHL[Conversions.ToInteger(Name)] = (int)(Math.Round(tVal + 1, MidpointRounding.AwayFromZero));
+                // The left thresholds are stored as the clamped value, rounded away from zero, as
+                // the right thresholds in ChangeLabelValueR are.
+                md_Declarations.VOHL[Conversions.ToInteger(Name)] = (int)(Math.Round(tVal, MidpointRounding.AwayFromZero));
                 bool tstt = md_Conversion.Set_Val("VOHL thresh", Conversions.ToInteger(Name));
             }
             else if (name == "bluePath")
             {
                 ind = 0;
                 t = "VOLL = ";
-                md_Declarations.VOLL[Conversions.ToInteger(Name)] = (int)(Math.Round(tVal + 1, MidpointRounding.AwayFromZero));
+                md_Declarations.VOLL[Conversions.ToInteger(Name)] = (int)(Math.Round(tVal, MidpointRounding.AwayFromZero));
                 bool tstt = md_Conversion.Set_Val("VOLL thresh", Conversions.ToInteger(Name));
             }
             else
             {
                 ind = 1;
                 t = "VOSH = ";
-                md_Declarations.VOSH[Conversions.ToInteger(Name)] = (int)(Math.Round(tVal + 1, MidpointRounding.AwayFromZero));
+                md_Declarations.VOSH[Conversions.ToInteger(Name)] = (int)(Math.Round(tVal, MidpointRounding.AwayFromZero));
                 bool tstt = md_Conversion.Set_Val("VOSH thresh", Conversions.ToInteger(Name));
             }
             if (LabelCanvas.Children[ind] is Canvas canvasElement_1)
