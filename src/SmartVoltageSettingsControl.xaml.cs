@@ -61,7 +61,6 @@ namespace ADP1047_Project
         public SmartVoltageSettingsControl()
         {
             InitializeComponent();
-             MaxpowerComboBox.SelectedIndex = md_Declarations.MaxPowerCmb;
             // The voltage range must be known before CreateMap, because V_2_Y divides by
             // maxValueDrag − minValueDrag.
             MaxMinValues();    
@@ -110,6 +109,7 @@ namespace ADP1047_Project
             // This comes after SetInitialConditions because the selection handler reads firstLine
             // and SecondLine, which are created there.
             FillComboBox();
+            MaxpowerComboBox.SelectedIndex = md_Declarations.MaxPowerCmb;
             SuperHighLineChange();
         }
 
