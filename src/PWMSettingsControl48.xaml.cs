@@ -104,6 +104,7 @@ namespace ADP1047_Project
                 // the ns value.
                 cmb_MONT.Items.Insert(i, i * 80);
             }            
+            cmb_Gain.Items.Clear();
             for (int i = 0; i <= 127; i++)
             {
                 cmb_Gain.Items.Insert(i, i);
@@ -1175,6 +1176,7 @@ namespace ADP1047_Project
 
         private void AdvanceSetting_Click(object sender, RoutedEventArgs e)
         {
+            Reset_Advn_Val();
             if (sender is RadioButton)
             {
                 RadioButton temp = sender as RadioButton;
@@ -1684,6 +1686,7 @@ namespace ADP1047_Project
                     else
                     {
                         e.Handled = true;
+                        return;
                     }
                 }
             }
