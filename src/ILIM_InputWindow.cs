@@ -25,6 +25,7 @@ public partial class ILIM_InputWindow : Window
         InitializeComponent();
         DataContext = this;
         Form_Setup(); ;
+        Loaded += (s, e) => inputTextBox.Text = Value;
     }
     //change combo box to reflect what register needs to be written too
     private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
