@@ -51,6 +51,9 @@ namespace ADP1047_Project
                 md_Declarations.Dev_Type = "ADP1047";
             else if (updateValue == 2)
                 md_Declarations.Dev_Type = "ADP1048";
+            // Simulation mode with no chip chosen yet: the picker stays until one is.
+            if (md_Declarations.Dev_Type == null)
+                return;
 
             ShowSetupPage();
             DeviceButtons.IsEnabled = true;
