@@ -542,7 +542,7 @@ namespace ADP1047_Project
                     switch (MessageBox.Show("Topology settings in the register do not match with board settings. Do you want to overwrite the register value with board value?", "Error", MessageBoxButtons.OKCancel, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1))
                     {
                         case DialogResult.OK:
-                            md_Declarations.Board[14, id] = md_Declarations.Topo[id];
+                            md_Declarations.Topo[id] = Convert.ToInt32(md_Declarations.Board[14, id]);
                             md_Conversion.Set_Val("Topo", id);
 
                             break;
