@@ -850,7 +850,6 @@ namespace ADP1047_Project
                     Low_Power_Thresold_Hyst.dynamicLabel1.Text = Low_Power_Thresold_Hyst.Current.ToString();
                     float ps = (float)Low_Power_Thresold_Hyst.Current;
                     float pz = Y_2_V(ref ps);
-                    Low_Power_Thresold_Hyst.dynamicLabel1.TextChanged += current_changed;
                 }
 
                 // Dragging the low threshold moves the hysteresis line by the same step, keeping
@@ -922,11 +921,9 @@ namespace ADP1047_Project
             }
             else
             {
-                currentObject.dynamicLabel1.TextChanged += current_changed;
                 return;
             }
 
-            currentObject.dynamicLabel1.TextChanged += current_changed;
         }
 
 
@@ -948,7 +945,6 @@ namespace ADP1047_Project
                 Low_Power_Threshold.dynamicLabel1.Text = Low_Power_Threshold.Current.ToString();
                 float ps = (float)Low_Power_Threshold.Current;
                 float pz = Y_2_V(ref ps);
-                Low_Power_Threshold.dynamicLabel1.TextChanged += current_changed;
             }
 
 

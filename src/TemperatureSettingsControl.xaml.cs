@@ -403,13 +403,10 @@ namespace ADP1047_Project
             }
             else
             {
-                currentObject.dynamicLabel1.TextChanged += current_changed;
-
                 return;
             }
 
 
-            currentObject.dynamicLabel1.TextChanged += current_changed;
         }
 
         private void SortLine()

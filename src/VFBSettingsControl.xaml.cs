@@ -945,12 +945,9 @@ namespace ADP1047_Project
             }
             else
             {
-
-                currentObject.dynamicLabel1.TextChanged += current_changed;
                 return;
             }
 
-            currentObject.dynamicLabel1.TextChanged += current_changed;
             Update_Mantissa();
         }
         private void Get_Values()
@@ -1023,7 +1020,6 @@ namespace ADP1047_Project
                     // The handler is still attached here, so setting the text runs current_changed
                     // for the hysteresis box.
                     Accurate_OV_Hyst.dynamicLabel1.Text = Convert.ToInt32(Accurate_OV_Hyst.Current).ToString();
-                    Accurate_OV_Hyst.dynamicLabel1.TextChanged += current_changed;
                 }
                 // The gap between fault and hysteresis is capped at 63. For example, fault 500
                 // with hysteresis 400 is a gap of 100, so hysteresis becomes 437.
@@ -1036,7 +1032,6 @@ namespace ADP1047_Project
                     Accurate_OV_Hyst.SideLine.Y2 = Accurate_OV_Hyst.FrontLine.Y1 - 25;
                     Accurate_OV_Hyst.ConnectionLine.Y2 = Accurate_OV_Hyst.FrontLine.Y1;
                     Accurate_OV_Hyst.dynamicLabel1.Text = Convert.ToInt32(Accurate_OV_Hyst.Current).ToString();
-                    Accurate_OV_Hyst.dynamicLabel1.TextChanged += current_changed;
                 }
             }
             // Apply sorted list to the grids

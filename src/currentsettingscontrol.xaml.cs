@@ -649,11 +649,8 @@ namespace ADP1047_Project
                 }
                 else
                 {
-                    currentObject.dynamicLabel1.TextChanged += new TextChangedEventHandler(current_changed);
-                   
                     return;
                 }
-                currentObject.dynamicLabel1.TextChanged += new TextChangedEventHandler(current_changed);
             }
         }
 

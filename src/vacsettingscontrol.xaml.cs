@@ -1160,10 +1160,8 @@ namespace ADP1047_Project
             }
             else
             {
-                currentObject.dynamicLabel1.TextChanged += current_changed;
                 return; // No line object selected
             }
-            currentObject.dynamicLabel1.TextChanged += current_changed;
         }
         private void canvas_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
