@@ -942,7 +942,7 @@ namespace ADP1047_Project
                 Low_Power_Threshold.SideLine.Y1 = Low_Power_Threshold.FrontLine.Y1;
                 Low_Power_Threshold.SideLine.Y2 = Low_Power_Threshold.FrontLine.Y1 - 25;
                 Low_Power_Threshold.ConnectionLine.Y2 = Low_Power_Threshold.FrontLine.Y1;
-                Low_Power_Threshold.dynamicLabel1.Text = Low_Power_Threshold.Current.ToString();
+                Low_Power_Threshold.dynamicLabel1.Text = Convert.ToInt32(Low_Power_Threshold.Current).ToString();
                 float ps = (float)Low_Power_Threshold.Current;
                 float pz = Y_2_V(ref ps);
             }
