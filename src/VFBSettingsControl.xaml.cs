@@ -865,7 +865,7 @@ namespace ADP1047_Project
                 currentObject.ConnectionLine.Y2 = currentObject.FrontLine.Y1;
                 // Dragging Accurate OV Fault carries the hysteresis line by the same pixel step,
                 // which keeps the gap between them.
-                if (md_Declarations.VOUTOV_F[1, Conversions.ToInteger(this.Name)] == 3 && Accurate_OV_Hyst.FrontLine.Y1 <= 388)
+                if (md_Declarations.VOUTOV_F[1, Conversions.ToInteger(this.Name)] == 3 && Accurate_OV_Hyst != null && Accurate_OV_Hyst.FrontLine.Y1 <= 388)
                 {
                     if (currentObject.defaultString1 == "Accurate OV Fault = ")
                     {
@@ -1006,7 +1006,7 @@ namespace ADP1047_Project
                 Fast_OV_Fault_Fall.dynamicLabel1.Text = Convert.ToInt32(Fast_OV_Fault_Fall.Current).ToString();
                 Fast_OV_Fault_Fall.dynamicLabel1.TextChanged += current_changed;
             }
-            if (md_Declarations.VOUTOV_F[1, Conversions.ToInteger(this.Name)] == 3)
+            if (md_Declarations.VOUTOV_F[1, Conversions.ToInteger(this.Name)] == 3 && Accurate_OV_Hyst != null)
             {
                 // Hysteresis may not sit above the fault level.
                 if (Accurate_OV_Hyst.Current > Accurate_OV_Fault.Current)
