@@ -122,10 +122,10 @@ namespace ADP1047_Project
             // Apply sorted list to the grids
             List<CustomLine> sortedObjects = ObjectList.OrderBy(customLine => customLine.FrontLine.Y1).ToList();
             setup(sortedObjects);
-            // The fast OV rise and fall values at open become floors. Dragging stops below them
-            // and mouse-up puts them back.
-            VFBFall = md_Declarations.VFBFOVF[Conversions.ToInteger(this.Name)];
-            VFBRise = md_Declarations.VFBFOVR[Conversions.ToInteger(this.Name)];
+            // The fast OV rise and fall lines' values at open become floors. Dragging stops below
+            // them and mouse-up puts them back.
+            VFBFall = (float)Fast_OV_Fault_Fall.Current;
+            VFBRise = (float)Fast_OV_Fault_Rise.Current;
 
         }
 
@@ -983,7 +983,7 @@ namespace ADP1047_Project
             if (Fast_OV_Fault_Rise.Current < VFBRise)
             {
                 // TextChanged is detached while the box is reset, so the clamp does not pass
-                // through current_changed.
+                // through current_changed; the floor is then written to the chip.
                 Fast_OV_Fault_Rise.dynamicLabel1.TextChanged -= current_changed;
                 Fast_OV_Fault_Rise.Current = VFBRise;
                 Fast_OV_Fault_Rise.FrontLine.Y1 = calculateCurrentY(startY, Fast_OV_Fault_Rise.current, mulFactor);
@@ -993,6 +993,8 @@ namespace ADP1047_Project
                 Fast_OV_Fault_Rise.ConnectionLine.Y2 = Fast_OV_Fault_Rise.FrontLine.Y1;
                 Fast_OV_Fault_Rise.dynamicLabel1.Text = Convert.ToInt32(Fast_OV_Fault_Rise.Current).ToString();
                 Fast_OV_Fault_Rise.dynamicLabel1.TextChanged += current_changed;
+                md_Declarations.VFBFOVR[Conversions.ToInteger(this.Name)] = VFBRise;
+                md_Conversion.Set_Val("vfbfovr thresh", Conversions.ToInteger(this.Name));
             }
             if (Fast_OV_Fault_Fall.Current < VFBFall)
             {
@@ -1005,6 +1007,8 @@ namespace ADP1047_Project
                 Fast_OV_Fault_Fall.ConnectionLine.Y2 = Fast_OV_Fault_Fall.FrontLine.Y1;
                 Fast_OV_Fault_Fall.dynamicLabel1.Text = Convert.ToInt32(Fast_OV_Fault_Fall.Current).ToString();
                 Fast_OV_Fault_Fall.dynamicLabel1.TextChanged += current_changed;
+                md_Declarations.VFBFOVF[Conversions.ToInteger(this.Name)] = VFBFall;
+                md_Conversion.Set_Val("vfbfovf thresh", Conversions.ToInteger(this.Name));
             }
             if (md_Declarations.VOUTOV_F[1, Conversions.ToInteger(this.Name)] == 3 && Accurate_OV_Hyst != null)
             {
