@@ -137,6 +137,10 @@ namespace ADP1047_Project
                     // Resistor Symbol Position on Current Sense Circuit
                     Canvas.SetLeft(registerImage, 519);
                     Canvas.SetTop(registerImage, 97);
+                    Canvas.SetLeft(ILIM_TextBlock, 550);
+                    Canvas.SetTop(ILIM_TextBlock, 110);
+                    Canvas.SetLeft(mOhmTextBlock, 550);
+                    Canvas.SetTop(mOhmTextBlock, 125);
 
                     // Add image to be visible on monitor page
                     circuitCanvas.Children.Add(registerImage);
@@ -146,6 +150,10 @@ namespace ADP1047_Project
                     {
                         circuitCanvas.Children.Add(Border_ILIM_Resistor);
                     }
+                    // ILIM_TextBlock is kept across calls, so it is taken off before it is added again.
+                    circuitCanvas.Children.Remove(ILIM_TextBlock);
+                    circuitCanvas.Children.Add(ILIM_TextBlock);
+                    circuitCanvas.Children.Add(mOhmTextBlock);
 
                 } else if (md_Declarations.ILIM_Sense[Convert.ToInt32(selectedValue)] == 0)
                 {
@@ -155,6 +163,8 @@ namespace ADP1047_Project
                     circuitCanvas.Children.Remove(line1);
                     circuitCanvas.Children.Remove(line2);
                     circuitCanvas.Children.Remove(Border_ILIM_Resistor);
+                    circuitCanvas.Children.Remove(ILIM_TextBlock);
+                    circuitCanvas.Children.Remove(mOhmTextBlock);
                 }
             }
             else
