@@ -1031,10 +1031,8 @@ namespace ADP1047_Project
 
 
         /// <summary>
-        /// Builds the channel's whole point list into one polyline, appends it to the channel's
-        /// DrawingGroup, and renders the group into the visual. The group keeps every drawing added
-        /// to it until a caller clears it, so the rescale and reset paths clear channelGroups[i]
-        /// before they redraw.
+        /// Builds the channel's whole point list into one polyline, puts it in the channel's
+        /// DrawingGroup in place of the previous one, and renders the group into the visual.
         /// </summary>
         private void RedrawChannelPath(DrawingVisual visual, LinkedList<Point> points, Brush color, int channelIndex)
         {
@@ -1064,7 +1062,8 @@ namespace ADP1047_Project
                 // Create a GeometryDrawing from the geometry
                 GeometryDrawing geometryDrawing = new GeometryDrawing(null, new Pen(color, 2), geometry);
 
-                // Add the geometry drawing to the channel's drawing group
+                // The new drawing holds every point, so it replaces the channel's previous one
+                channelGroups[channelIndex].Children.Clear();
                 channelGroups[channelIndex].Children.Add(geometryDrawing);
 
                 // Render the drawing group into the visual
