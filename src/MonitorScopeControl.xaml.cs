@@ -1174,10 +1174,10 @@ namespace ADP1047_Project
         }
         /// <summary>
         /// Re-maps every stored point from the previous scale and offset to the current conversion,
-        /// and keeps X. Val_2_Y reads offsetValC1 and ScaleVal at call time, so those decide the
-        /// new Y.
+        /// and keeps X. valToY is the channel's own Val_2_Y*, which reads that channel's offset and
+        /// scale field at call time, so those decide the new Y.
         /// </summary>
-        private void RecalculateYValues(LinkedList<Point> points, double prevScale, double prevOffset)
+        private void RecalculateYValues(LinkedList<Point> points, double prevScale, double prevOffset, Func<double, double> valToY)
         {
             LinkedList<Point> updatedPoints = new LinkedList<Point>();
 
@@ -1187,7 +1187,7 @@ namespace ADP1047_Project
 
                 double val = Y_2_Val(point.Y, prevScale, prevOffset);
 
-                double newY = Val_2_Y(val);
+                double newY = valToY(val);
 
                 updatedPoints.AddLast(new Point(point.X, newY));
             }
@@ -1269,8 +1269,9 @@ namespace ADP1047_Project
             {
                 ScaleValC1 = newScale;
                 offsetValC1 = newOffset;
+                ScaleVal = newScale;
 
-                RecalculateYValues(Channel1Points, PrevScale, PrevSOffset);
+                RecalculateYValues(Channel1Points, PrevScale, PrevSOffset, Val_2_Y);
                 // Cleared before the redraw so the old geometry is not drawn under the re-mapped
                 // one.
                 if (channelGroups[0] != null)
@@ -1465,8 +1466,9 @@ namespace ADP1047_Project
             {
                 ScaleValC2 = newScale;
                 offsetValC2 = newOffset;
+                ScaleVal1 = newScale;
 
-                RecalculateYValues(Channel2Points, PrevScale, PrevSOffset);
+                RecalculateYValues(Channel2Points, PrevScale, PrevSOffset, Val_2_Y1);
                 if (channelGroups[1] != null)
                     channelGroups[1].Children.Clear();
                 RedrawChannelPath(channelVisuals[1], Channel2Points, Brushes.Green, 1);
@@ -1623,8 +1625,9 @@ namespace ADP1047_Project
             {
                 ScaleValC3 = newScale;
                 offsetValC3 = newOffset;
+                ScaleVal2 = newScale;
 
-                RecalculateYValues(Channel3Points, PrevScale, PrevSOffset);
+                RecalculateYValues(Channel3Points, PrevScale, PrevSOffset, Val_2_Y2);
                 if (channelGroups[2] != null)
                     channelGroups[2].Children.Clear();
                 RedrawChannelPath(channelVisuals[2], Channel3Points, Brushes.Red, 2);
@@ -1778,8 +1781,9 @@ namespace ADP1047_Project
             {
                 ScaleValC4 = newScale;
                 offsetValC4 = newOffset;
+                ScaleVal3 = newScale;
 
-                RecalculateYValues(Channel4Points, PrevScale, PrevSOffset);
+                RecalculateYValues(Channel4Points, PrevScale, PrevSOffset, Val_2_Y3);
                 if (channelGroups[3] != null)
                     channelGroups[3].Children.Clear();
                 RedrawChannelPath(channelVisuals[3], Channel4Points, Brushes.Yellow, 3);
@@ -1935,8 +1939,9 @@ namespace ADP1047_Project
             {
                 ScaleValC5 = newScale;
                 offsetValC5 = newOffset;
+                ScaleVal4 = newScale;
 
-                RecalculateYValues(Channel5Points, PrevScale, PrevSOffset);
+                RecalculateYValues(Channel5Points, PrevScale, PrevSOffset, Val_2_Y4);
                 if (channelGroups[4] != null)
                     channelGroups[4].Children.Clear();
                 RedrawChannelPath(channelVisuals[4], Channel5Points, Brushes.Purple, 4);
