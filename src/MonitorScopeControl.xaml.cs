@@ -1272,10 +1272,6 @@ namespace ADP1047_Project
                 ScaleVal = newScale;
 
                 RecalculateYValues(Channel1Points, PrevScale, PrevSOffset, Val_2_Y);
-                // Cleared before the redraw so the old geometry is not drawn under the re-mapped
-                // one.
-                if (channelGroups[0] != null)
-                    channelGroups[0].Children.Clear();
                 RedrawChannelPath(channelVisuals[0], Channel1Points, Brushes.Blue, 0);
             }
 
@@ -1469,8 +1465,6 @@ namespace ADP1047_Project
                 ScaleVal1 = newScale;
 
                 RecalculateYValues(Channel2Points, PrevScale, PrevSOffset, Val_2_Y1);
-                if (channelGroups[1] != null)
-                    channelGroups[1].Children.Clear();
                 RedrawChannelPath(channelVisuals[1], Channel2Points, Brushes.Green, 1);
             }
 
@@ -1628,8 +1622,6 @@ namespace ADP1047_Project
                 ScaleVal2 = newScale;
 
                 RecalculateYValues(Channel3Points, PrevScale, PrevSOffset, Val_2_Y2);
-                if (channelGroups[2] != null)
-                    channelGroups[2].Children.Clear();
                 RedrawChannelPath(channelVisuals[2], Channel3Points, Brushes.Red, 2);
             }
 
@@ -1784,8 +1776,6 @@ namespace ADP1047_Project
                 ScaleVal3 = newScale;
 
                 RecalculateYValues(Channel4Points, PrevScale, PrevSOffset, Val_2_Y3);
-                if (channelGroups[3] != null)
-                    channelGroups[3].Children.Clear();
                 RedrawChannelPath(channelVisuals[3], Channel4Points, Brushes.Yellow, 3);
             }
 
@@ -1942,8 +1932,6 @@ namespace ADP1047_Project
                 ScaleVal4 = newScale;
 
                 RecalculateYValues(Channel5Points, PrevScale, PrevSOffset, Val_2_Y4);
-                if (channelGroups[4] != null)
-                    channelGroups[4].Children.Clear();
                 RedrawChannelPath(channelVisuals[4], Channel5Points, Brushes.Purple, 4);
             }
 
