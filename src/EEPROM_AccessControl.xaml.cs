@@ -11,6 +11,7 @@ namespace ADP1047_Project
     public partial class EEPROM_AccessControl : UserControl
     {
         private int PreviousLen=0;
+        private bool displaying = false;
         public EEPROM_AccessControl()
         {
             InitializeComponent();
@@ -140,7 +141,9 @@ namespace ADP1047_Project
                 combodata.value = val_Read.ToString();
                 datgrid.Items.Add(combodata);
             }
+            displaying = true;
             Textbox.Text = str;
+            displaying = false;
         }
         /// <summary>
         /// Empty text leaves the buffer unchanged. Only the first 512 characters are stored, each
@@ -151,6 +154,7 @@ namespace ADP1047_Project
             if (!string.IsNullOrEmpty(Textbox.Text))
             {
                 CharCount_textbox.Text = (512 - Textbox.Text.Length).ToString() + " Characters left";
+                if (displaying) return;
                 string str = Textbox.Text.ToString();
                 datgrid.Items.Clear();
                 for (int j = 1; j <= 512; j++)
