@@ -75,7 +75,7 @@ namespace ADP1047_Project
         /// </summary>
         public string Name = "0";
         /// <summary>
-        /// Set by any user change and by Apply, and cleared only at the end of Form_Setup.
+        /// Set by any user change, and cleared at the end of Form_Setup and by Apply.
         /// CloseButton reads it to decide whether to warn.
         /// </summary>
         bool Variable_Change = false;
@@ -372,13 +372,13 @@ namespace ADP1047_Project
             }
         }
         /// <summary>
-        /// isApplySettingsClicked is never cleared, so after one Apply this instance closes without
-        /// ever prompting again.
+        /// Apply clears the pending flags, so only edits made after it trigger the close prompt.
         /// </summary>
         private void btnSave_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            isApplySettingsClicked = true;
-            Variable_Change = true;
+            isApplySettingsClicked = false;
+            Variable_Change = false;
+            isCBchecked = false;
             Apply_Changes();
             var convert = new BrushConverter();
             btn_Apply.Background = (System.Windows.Media.Brush)convert.ConvertFrom("#FF4A7993");
