@@ -22,10 +22,10 @@ namespace ADP1047_Project
         public GeneralSettingsControl()
         {
             InitializeComponent();
-            // This runs in the constructor, before any caller can assign Name, so the switches and
-            // combo boxes are first read with Name still "0".
-            InitialiseSwitches();
+            // The switches and combo boxes are first read on Loaded, after callers have assigned Name.
         }
+
+        private bool switchesInitialised = false;
 
         /// <summary>
         /// This field hides the inherited FrameworkElement.Name. Every use here parses it with
@@ -37,7 +37,12 @@ namespace ADP1047_Project
         void GeneralUserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Loaded reads the combo box values again, using whatever Name holds at that point.
-            // The switch drawings from the constructor are not redrawn.
+            // The switch drawings are made once, on the first Loaded, and are not redrawn after that.
+            if (!switchesInitialised)
+            {
+                switchesInitialised = true;
+                InitialiseSwitches();
+            }
             Get_Values();
         }
 
