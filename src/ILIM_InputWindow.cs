@@ -16,8 +16,8 @@ public partial class ILIM_InputWindow : Window
     public string Source { get; set; }
     public string CSTrim_frm { get; set; }
     /// <summary>
-    /// Form_Setup runs in the constructor before a caller can set this, so that lookup always uses
-    /// index 0.
+    /// Form_Setup runs again when the window loads, so that lookup uses the index the caller set
+    /// after construction.
     /// </summary>
     public string Name = "0";  //This is setup later to track what value it is
     public ILIM_InputWindow()
@@ -25,6 +25,7 @@ public partial class ILIM_InputWindow : Window
         InitializeComponent();
         DataContext = this;
         Form_Setup(); ;
+        Loaded += (s, e) => Form_Setup();
         Loaded += (s, e) => inputTextBox.Text = Value;
     }
     //change combo box to reflect what register needs to be written too
