@@ -59,6 +59,13 @@ namespace ADP1047_Project
                     Point A2 = new Point(303, 100);
                     Point A3 = new Point(303, 100);
                     Point A4 = new Point(545, 100);
+
+                    // Take the pieces from an earlier pass off the canvas before drawing new ones
+                    circuitCanvas.Children.Remove(registerImage);
+                    circuitCanvas.Children.Remove(line1);
+                    circuitCanvas.Children.Remove(line2);
+                    circuitCanvas.Children.Remove(Border_ILIM_Resistor);
+                    circuitCanvas.Children.Remove(mOhmTextBlock);
                    
                     line1 = new System.Windows.Shapes.Line
                     {
@@ -208,7 +215,7 @@ namespace ADP1047_Project
                     circuitCanvas.Children.Add(line2);
                     // No border is created on this path, so one is added only if an earlier
                     // ADP1047 pass left one in the field.
-                    if (Border_ILIM_Resistor != null)
+                    if (Border_ILIM_Resistor != null && !circuitCanvas.Children.Contains(Border_ILIM_Resistor))
                     {
                         circuitCanvas.Children.Add(Border_ILIM_Resistor);
                     }
