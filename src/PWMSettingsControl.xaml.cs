@@ -208,7 +208,7 @@ namespace ADP1047_Project
             string[] e = new string[2];
             int p;
             int s = Strings.InStr(val, ".", CompareMethod.Binary);
-            if (s != 0)
+            if (s != 0 || Information.IsNumeric(val))
             {
                 p = (int)Math.Round(Conversions.ToDouble(val) * 1000d / 40d);
                 p *= 40;
@@ -1811,12 +1811,11 @@ namespace ADP1047_Project
         private void btn_Apply_Click(object sender, System.EventArgs e)
         {
             Apply_Changes();
-            Variable_Change = false;
-            isApplyClicked = true;
         }
         /// <summary>
         /// Writes each register group in order and stops at the first write that fails, leaving the
-        /// later groups unwritten. "Go" is sent only after every group has been written.
+        /// later groups unwritten. "Go" is sent, and the changes count as applied, only after every
+        /// group has been written.
         /// </summary>
         public void Apply_Changes()
         {
@@ -1857,6 +1856,7 @@ namespace ADP1047_Project
             if (md_Conversion.Set_Val("SyncDel", Conversions.ToInteger(Name)) == false)
                 return;
             md_Conversion.Set_Val("Go", Conversions.ToInteger(Name));
+            Variable_Change = false;
 
         }
 
@@ -1866,7 +1866,7 @@ namespace ADP1047_Project
             Variable_Change = true;
         }
         /// <summary>
-        /// Prompts only when there are changes and Apply has not been used. Yes applies and then
+        /// Prompts when there are changes that no successful Apply has written. Yes applies and then
         /// closes, and No closes without writing, leaving the edits in md_Declarations. Cancel
         /// keeps the panel open. sender must be a Button and the main window a MainWindow, since
         /// the button's name is passed to FooterButtonRemove.

@@ -240,7 +240,7 @@ namespace ADP1047_Project
             string[] sp = new string[2];
             int res;
             int ind = Microsoft.VisualBasic.Strings.InStr(val, ".");
-            if (ind != 0)
+            if (ind != 0 || Microsoft.VisualBasic.Information.IsNumeric(val))
             {
                 res = (int)Math.Round(Convert.ToDouble(val) * 1000 / 40);
                 res = res * 40;
@@ -1633,15 +1633,13 @@ namespace ADP1047_Project
         private void btn_Apply_Click(object sender, EventArgs e)
         {
             Apply_Changes();
-            Variable_Change = false;
-            // Once this is set, closing never prompts again, even after later edits.
-            isApplyClicked = true;
         }
 
         public void Apply_Changes()
         {
             // Writes stop at the first failure, so no later register is written after an earlier
-            // one failed. "Go" is sent only once every other write succeeded.
+            // one failed. "Go" is sent, and the changes count as applied, only once every other
+            // write succeeded.
             if (!md_Conversion.Set_Val("OUTA_R", Convert.ToInt32(Name))) return;
             if (!md_Conversion.Set_Val("OUTA_F", Convert.ToInt32(Name))) return;
             if (!md_Conversion.Set_Val("OUTB_R", Convert.ToInt32(Name))) return;
@@ -1662,6 +1660,7 @@ namespace ADP1047_Project
             if (!md_Conversion.Set_Val("SyncFreqDiv", Convert.ToInt32(Name))) return;
             if (!md_Conversion.Set_Val("SyncDel", Convert.ToInt32(Name))) return;
             if (!md_Conversion.Set_Val("Go", Convert.ToInt32(Name))) return;
+            Variable_Change = false;
         }
         private void cmb_FreqDith_SelectedIndexChanged(object sender, EventArgs e)
         {
