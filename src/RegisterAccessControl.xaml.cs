@@ -323,6 +323,10 @@ namespace ADP1047_Project
             {
                 Get_Data(Reg_Selected, bitCnt, obj);
             }
+            else
+            {
+                CreateBitTable(bitCnt, decimalTxt.Text);
+            }
             defaultValue = obj.defaultval;
             // Create a new BitmapImage
             BitmapImage bitmapImage = new BitmapImage(new Uri(PicPath, UriKind.Relative));
@@ -571,7 +575,16 @@ namespace ADP1047_Project
             {
                 if (hexTxt.Text.Length > 0)
                 {
-                    int convertedResult = Convert.ToInt32(hexTxt.Text, 16);
+                    int convertedResult;
+                    try
+                    {
+                        convertedResult = Convert.ToInt32(hexTxt.Text, 16);
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is ArgumentException)
+                    {
+                        hexTxt.Text = hexTxt.Text.Substring(0, hexTxt.Text.Length - 1);
+                        return;
+                    }
                     // && binds tighter than ||, so this means (8 bits and at most 255) or (16 bits
                     // and at most 65535). Any other width fails every value.
                     if (bitCnt == "8" && convertedResult <= 255 || ((bitCnt == "16" && !(convertedResult > 65535))))
@@ -600,7 +613,17 @@ namespace ADP1047_Project
                 if (decimalInput.Length > 0)
                 {
 
-                    int convertedResult = Convert.ToInt32(decimalInput);
+                    int convertedResult;
+                    try
+                    {
+                        convertedResult = Convert.ToInt32(decimalInput);
+                    }
+                    catch (FormatException)
+                    {
+                        if (ind == 1)
+                            decimalTxt.Text = decimalTxt.Text.Substring(0, decimalTxt.Text.Length - 1);
+                        return;
+                    }
                     if (bitCnt == "8" && convertedResult <= 255 || ((bitCnt == "16" && !(convertedResult > 65535))))
                     {
                         string Hex = Convert.ToString(convertedResult, 16);
