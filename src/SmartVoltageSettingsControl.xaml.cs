@@ -77,7 +77,7 @@ namespace ADP1047_Project
                 }
                 else
                 {
-                    maxValArr = new int[] { 69480, 138961, 277922, 2223377, 2779222, 3335066, 3890910 };
+                    maxValArr = new int[] { 69480, 138961, 277922, 555844, 1111688, 1667531, 2223375 };
                 }
             }
             // This is rounded to one decimal. For example, Board values 10 and 150 give 1.6 × 160
@@ -525,7 +525,7 @@ namespace ADP1047_Project
 
 
                 // Each breakpoint may only move up to the other one, so P1 never passes P2.
-                if (lineRectangleObj.Name == "FirstLine" && Canvas.GetLeft(SecondLine) >= DragEnd.X && DragEnd.X <= graphCanvas.ActualWidth)
+                if (lineRectangleObj.Name == "FirstLine" && Canvas.GetLeft(SecondLine) >= DragEnd.X && DragEnd.X >= 0 && DragEnd.X <= graphCanvas.ActualWidth)
                 {
                     Canvas.SetLeft(lineRectangleObj, DragEnd.X);
                     SetPath("RedPath", 1, DragEnd.X, arr[1, 1]);
@@ -713,7 +713,7 @@ namespace ADP1047_Project
                         ChangeLabelValue(arr[0, 1] + diff, "RedPath");
                         for (int i = 0; i < 2; i++)
                         {
-                            SetPath("RedPath", i, arr[i, 0], arr[i, 1] + diff + 10);
+                            SetPath("RedPath", i, arr[i, 0], arr[i, 1] + diff);
                         }
                         redPath.Data = Geometry.Parse(GetPathVal("RedPath"));
                     }
