@@ -113,7 +113,7 @@ public partial class TrimAndOffsetValueWindow : Window
         if (ID_val == 2)
         {
             // VAC Gain
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && inputComboBox.SelectedIndex >= 0)
             {
                 // Subtracting 128 undoes the index shift, e.g. index 123 stores -5.
                 md_Declarations.VACG_Trim[Conversions.ToInteger(Name)] = inputComboBox.SelectedIndex - 128;
@@ -125,7 +125,7 @@ public partial class TrimAndOffsetValueWindow : Window
             }
 
             // VAC Offset
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && inputComboBox2.SelectedIndex >= 0)
             {
                 md_Declarations.VACO_Trim[Conversions.ToInteger(Name)] = inputComboBox2.SelectedIndex;
                 value = md_Conversion.Set_Val("VAC O Trim", Conversions.ToInteger(Name));
@@ -139,7 +139,7 @@ public partial class TrimAndOffsetValueWindow : Window
         if (ID_val == 1)
         {
             //  CS Gain
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && inputComboBox.SelectedIndex >= 0)
             {
                 // The range cached in CS_Range_Reg picks the target array. It is not read again
                 // here, so the write goes to the set Form_Setup displayed unless the cache changed
@@ -162,7 +162,7 @@ public partial class TrimAndOffsetValueWindow : Window
             }
 
             // CS Offset
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && inputComboBox2.SelectedIndex >= 0)
             {
                 if (md_Declarations.CS_Range_Reg[Conversions.ToInteger(Name)] == 0f)
                 {

@@ -109,7 +109,7 @@ public partial class TrimAndOffsetWindow4 : Window
         if (ID_Val == 1)
         {
             // 0.25 Gain
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && Trim4Combo1.SelectedIndex >= 0)
             {
                 // Subtracting 128 undoes the index shift, e.g. index 125 stores -3.
                 md_Declarations.PING_Trim[Conversions.ToInteger(Name)] = Trim4Combo1.SelectedIndex - 128;
@@ -121,7 +121,7 @@ public partial class TrimAndOffsetWindow4 : Window
             }
 
             // 0.25 Offset
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && Trim4Combo2.SelectedIndex >= 0)
             {
                 md_Declarations.PINO_Trim[Conversions.ToInteger(Name)] = Trim4Combo2.SelectedIndex - 128;
                 value = md_Conversion.Set_Val("PIN O Trim", Conversions.ToInteger(Name));
@@ -134,7 +134,7 @@ public partial class TrimAndOffsetWindow4 : Window
         else if (ID_Val == 2)
         {
             // 2 Gain
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && Trim4Combo1.SelectedIndex >= 0)
             {
                 md_Declarations.PIN2G_Trim[Conversions.ToInteger(Name)] = Trim4Combo1.SelectedIndex - 128;
                 value = md_Conversion.Set_Val("PIN2 G Trim", Conversions.ToInteger(Name));
@@ -145,7 +145,7 @@ public partial class TrimAndOffsetWindow4 : Window
             }
 
             // 2 Offset
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && Trim4Combo2.SelectedIndex >= 0)
             {
                 md_Declarations.PIN2O_Trim[Conversions.ToInteger(Name)] = Trim4Combo2.SelectedIndex - 128;
                 value = md_Conversion.Set_Val("PIN2 O Trim", Conversions.ToInteger(Name));

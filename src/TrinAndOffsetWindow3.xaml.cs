@@ -84,13 +84,13 @@ namespace ADP1047_Project
         }
 
         /// <summary>
-        /// Values are written to the device only when this slot is unlocked. When locked, each
-        /// combo is reset to the stored trim so the dialog matches the device.
+        /// A value is written to the device only when this slot is unlocked and its combo has a
+        /// selection. Otherwise the combo is reset to the stored trim so the dialog matches the device.
         /// </summary>
         private void apply_chamges()
         {
             bool flag = false;
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && this.Trim3Combo1.SelectedIndex >= 0)
             {
                 // Index back to a signed value, e.g. 123 − 128 = −5.
                 md_Declarations.RTDG_Trim[Conversions.ToInteger(Name)] = this.Trim3Combo1.SelectedIndex - 128;
@@ -98,7 +98,7 @@ namespace ADP1047_Project
             }
             else
                 this.Trim3Combo1.SelectedIndex = md_Declarations.RTDG_Trim[Conversions.ToInteger(Name)] + 128;
-            if (md_Declarations.Unlock[Conversions.ToInteger(Name)])
+            if (md_Declarations.Unlock[Conversions.ToInteger(Name)] && this.Trim3Combo2.SelectedIndex >= 0)
             {
                  md_Declarations.RTDO_Trim[Conversions.ToInteger(Name)] = this.Trim3Combo2.SelectedIndex - 512;
                  flag = md_Conversion.Set_Val("RTD O Trim", Conversions.ToInteger(Name));
