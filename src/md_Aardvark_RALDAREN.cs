@@ -345,6 +345,8 @@ namespace ADP1047_Project
                         {
                             ret = AardvarkApi.aa_i2c_write(x1, (ushort)ADP1048_addr, AardvarkI2cFlags.AA_I2C_NO_STOP, (ushort)num_bits, reg_data);  //register pointer
                             ret = AardvarkApi.aa_i2c_read(x1, (ushort)ADP1048_addr, AardvarkI2cFlags.AA_I2C_NO_FLAGS, (ushort)num_bytes, data_RW);  //read back
+                            if (ret < 1)
+                                break;
                             old_data = 0;
 
                             for (i = 0; i <= num_bytes - 1; i++)  //convert bytes to int for register data
@@ -660,6 +662,8 @@ namespace ADP1047_Project
                             ret = AardvarkApi.aa_i2c_write(x1, (ushort)ADP1048_addr, AardvarkI2cFlags.AA_I2C_NO_FLAGS, 2, Write_Buffer);
                             Delay(50);
                         }
+                        else
+                            ret = 1;
                         break;
 
                     }

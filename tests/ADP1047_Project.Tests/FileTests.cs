@@ -78,6 +78,19 @@ public class FileTests : IDisposable
     }
 
     [Fact]
+    public void The_EEPROM_page_Apply_succeeds_in_simulation_mode()
+    {
+        Chip.StartSimulation("ADP1047");
+
+        // The page's Apply: unlock, force the read-back, write the page, read it, lock.
+        Assert.True(md_Conversion.Set_Val("Unlock EEPROM", 0));
+        Assert.True(md_Aardvark_RALDAREN.EEPROM(0, 180, "Re", 511, 0));
+        Assert.True(md_Aardvark_RALDAREN.EEPROM(0, 180, "W", 511, 0));
+        Assert.True(md_Aardvark_RALDAREN.EEPROM(0, 180, "R", 511, 0));
+        Assert.True(md_Conversion.Set_Val("Lock EEPROM", 0));
+    }
+
+    [Fact]
     public void Board_values_stored_in_the_EEPROM_come_back_at_the_next_start()
     {
         Chip.StartStandIn("ADP1047");
