@@ -81,7 +81,9 @@ namespace ADP1047_Project
 
         private void CheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            // Spy_Pause is left as it is when Read is unchecked.
+            // Unchecking Read resumes logging, since the pause button is hidden with it.
+            md_Declarations.Spy_Pause = false;
+            pause_btn.Content = "Pause";
             md_Declarations.Read_checkbox_Spy = false;
             pause_btn.Visibility = Visibility.Collapsed;
 
@@ -112,12 +114,17 @@ namespace ADP1047_Project
         {
             md_Declarations.Spy_Win.Clear();
             // ItemsSource must be null before Items.Clear, which WPF rejects while a source is
-            // set. The grid stays empty with no columns until Read or Write is checked again.
+            // set. While Read or Write is checked the grid is bound to Spy_Win again; otherwise it
+            // stays empty with no columns until one of them is checked.
             Spy_grid.ItemsSource = null;
             Spy_grid.Items.Clear();
             Spy_grid.Items.Refresh();
             Spy_grid.DataContext = null;
             Spy_grid.Columns.Clear();
+            if (md_Declarations.Read_checkbox_Spy || md_Declarations.Write_checkbox_Spy)
+            {
+                Spy_grid.ItemsSource = md_Declarations.Spy_Win;
+            }
         }
 
         // Function to add new data to the collection
