@@ -65,8 +65,11 @@ namespace ADP1047_Project
             if (md_Declarations.Unlock[Convert.ToInt16(Name)])
             {
                 // This undoes the +128 offset: index 255 gives trim 127.
-                md_Declarations.VFBG_Trim[Convert.ToInt16(Name)] = (Convert.ToInt16(vfbComboBOx.SelectedIndex - 128));
-                md_Conversion.Set_Val("VFB G Trim", Convert.ToInt16(Name));
+                if (vfbComboBOx.SelectedIndex >= 0)
+                {
+                    md_Declarations.VFBG_Trim[Convert.ToInt16(Name)] = (Convert.ToInt16(vfbComboBOx.SelectedIndex - 128));
+                    md_Conversion.Set_Val("VFB G Trim", Convert.ToInt16(Name));
+                }
             }
             else
             {
