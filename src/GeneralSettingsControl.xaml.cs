@@ -308,13 +308,13 @@ namespace ADP1047_Project
                 // the test.
                 if (line.Y1 == line.Y2)
                 {
-                    md_Declarations.PSON_SWS[Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                    md_Declarations.PSON_SWS[Convert.ToInt32(Name)] = 0;
                     line.Y2 += 12;
                     line.X2 -= 3;
                 }
                 else
                 {
-                    md_Declarations.PSON_SWS[Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                    md_Declarations.PSON_SWS[Convert.ToInt32(Name)] = 1;
                     line.Y2 -= 12;
                     line.X2 += 3;
                 }
@@ -327,12 +327,12 @@ namespace ADP1047_Project
                 // back to 188. From Y2=188 it stores 1 and moves Y2 to 172.
                 if (line.Y1 == line.Y2 + 8)
                 {
-                    md_Declarations.PSON_Pol[Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                    md_Declarations.PSON_Pol[Convert.ToInt32(Name)] = 0;
                     line.Y2 += 16;
                 }
                 else
                 {
-                    md_Declarations.PSON_Pol[Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                    md_Declarations.PSON_Pol[Convert.ToInt32(Name)] = 1;
                     line.Y2 -= 16;
                 }
                 bool ok = md_Conversion.Set_Val("PSON Pol", Convert.ToInt32(Name));
@@ -344,28 +344,28 @@ namespace ADP1047_Project
                 // changes.
                 if (Line_Hardware_PSOn1.Visibility == Visibility.Visible)
                 {
-                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = 1;
                     bool ok = md_Conversion.Set_Val("PSON Type", Convert.ToInt32(Name));
                     Line_Hardware_PSOn1.Visibility = Visibility.Hidden;
                     Line_Hardware_PSOn2.Visibility = Visibility.Visible;
                 }
                 else if (Line_Hardware_PSOn2.Visibility == Visibility.Visible)
                 {
-                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = Convert.ToInt32("2");
+                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = 2;
                     bool ok = md_Conversion.Set_Val("PSON Type", Convert.ToInt32(Name));
                     Line_Hardware_PSOn2.Visibility = Visibility.Hidden;
                     Line_Hardware_PSOn3.Visibility = Visibility.Visible;
                 }
                 else if (Line_Hardware_PSOn3.Visibility == Visibility.Visible)
                 {
-                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = Convert.ToInt32("3");
+                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = 3;
                     bool ok = md_Conversion.Set_Val("PSON Type", Convert.ToInt32(Name));
                     Line_Hardware_PSOn3.Visibility = Visibility.Hidden;
                     Line_Hardware_PSOn4.Visibility = Visibility.Visible;
                 }
                 else
                 {
-                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                    md_Declarations.PSON_Type[Convert.ToInt32(Name)] = 0;
                     bool ok = md_Conversion.Set_Val("PSON Type", Convert.ToInt32(Name));
                     Line_Hardware_PSOn4.Visibility = Visibility.Hidden;
                     Line_Hardware_PSOn1.Visibility = Visibility.Visible;
@@ -382,11 +382,11 @@ namespace ADP1047_Project
                     case "Line_Switch1_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[0, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[0, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[0, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[0, Convert.ToInt32(Name)] = 1;
                         }
                         // ok is declared in this first case and reused by the later cases, because
                         // all sections of one switch statement share a single scope. Removing or
@@ -397,11 +397,11 @@ namespace ADP1047_Project
                     case "Line_Switch2_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[1, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[1, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[1, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[1, Convert.ToInt32(Name)] = 1;
                         }
                         // Set_Val is keyed by the group name, not by the switch. The first array
                         // index only selects which of the eight entries changed.
@@ -411,11 +411,11 @@ namespace ADP1047_Project
                     case "Line_Switch3_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[2, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[2, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[2, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[2, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("PGOOD IP", Convert.ToInt32(Name));
                         break;
@@ -423,11 +423,11 @@ namespace ADP1047_Project
                     case "Line_Switch4_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[3, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[3, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[3, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[3, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("PGOOD IP", Convert.ToInt32(Name));
                         break;
@@ -435,11 +435,11 @@ namespace ADP1047_Project
                     case "Line_Switch5_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[4, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[4, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[4, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[4, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("PGOOD IP", Convert.ToInt32(Name));
                         break;
@@ -447,11 +447,11 @@ namespace ADP1047_Project
                     case "Line_Switch6_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[5, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[5, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[5, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[5, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("PGOOD IP", Convert.ToInt32(Name));
                         break;
@@ -459,11 +459,11 @@ namespace ADP1047_Project
                     case "Line_Switch7_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[6, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[6, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[6, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[6, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("PGOOD IP", Convert.ToInt32(Name));
                         break;
@@ -471,11 +471,11 @@ namespace ADP1047_Project
                     case "Line_Switch8_Gate1":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.PGOOD_IP[7, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.PGOOD_IP[7, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.PGOOD_IP[7, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.PGOOD_IP[7, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("PGOOD IP", Convert.ToInt32(Name));
                         break;
@@ -484,11 +484,11 @@ namespace ADP1047_Project
                     case "Line_Switch1_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[0, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[0, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[0, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[0, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;
@@ -496,11 +496,11 @@ namespace ADP1047_Project
                     case "Line_Switch2_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[1, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[1, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[1, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[1, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;
@@ -508,11 +508,11 @@ namespace ADP1047_Project
                     case "Line_Switch3_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[2, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[2, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[2, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[2, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;
@@ -520,11 +520,11 @@ namespace ADP1047_Project
                     case "Line_Switch4_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[3, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[3, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[3, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[3, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;
@@ -532,11 +532,11 @@ namespace ADP1047_Project
                     case "Line_Switch5_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[4, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[4, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[4, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[4, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;
@@ -544,11 +544,11 @@ namespace ADP1047_Project
                     case "Line_Switch6_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[5, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[5, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[5, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[5, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;
@@ -556,11 +556,11 @@ namespace ADP1047_Project
                     case "Line_Switch7_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[6, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[6, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[6, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[6, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;
@@ -568,11 +568,11 @@ namespace ADP1047_Project
                     case "Line_Switch8_Gate2":
                         if (line.Y1 == line.Y2)
                         {
-                            md_Declarations.ACOK_IP[7, Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                            md_Declarations.ACOK_IP[7, Convert.ToInt32(Name)] = 0;
                         }
                         else
                         {
-                            md_Declarations.ACOK_IP[7, Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                            md_Declarations.ACOK_IP[7, Convert.ToInt32(Name)] = 1;
                         }
                         ok = md_Conversion.Set_Val("ACOK IP", Convert.ToInt32(Name));
                         break;

@@ -112,7 +112,7 @@ namespace ADP1047_Project
             this.Readings_Setup();
             this.Flags_Setup();
             // Zero makes the first tick read flags with "Flagsi".
-            md_Declarations.FlagsType[Conversions.ToInteger(this.Name)] = Conversions.ToInteger("0");
+            md_Declarations.FlagsType[Conversions.ToInteger(this.Name)] = 0;
         }
 
         /// <summary>

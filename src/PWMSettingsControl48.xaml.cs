@@ -372,7 +372,7 @@ namespace ADP1047_Project
             // OUTB's table has 12 rows. SetPathAB rewrites its x values from OUTA's edges shifted
             // by 71.7 px, and rows 0–2 carry the tail of the previous period's pulse.
             namePath["Scrolling_PathB"] = new double[,] { {0,10},{md_Declarations.OUTA_X[1, Convert.ToInt32(Name)] - 142.2,10} ,{md_Declarations.OUTA_X[1, Convert.ToInt32(Name)] - 142.2,50},{71.7+ md_Declarations.OUTA_X[0, Convert.ToInt32(Name)], 50}, {71.7+ md_Declarations.OUTA_X[0, Convert.ToInt32(Name)], 10}, {71.7+ md_Declarations.OUTA_X[1, Convert.ToInt32(Name)], 10}, {71.7+ md_Declarations.OUTA_X[1, Convert.ToInt32(Name)], 50}, {213.9+ md_Declarations.OUTA_X[0, Convert.ToInt32(Name)], 50}, {213.9+ md_Declarations.OUTA_X[0, Convert.ToInt32(Name)], 10}, {285+ md_Declarations.OUTA_X[1, Convert.ToInt32(Name)], 10},{285+ md_Declarations.OUTA_X[1, Convert.ToInt32(Name)], 50}, { 287, 50 }};
-            if (md_Declarations.Topo[Convert.ToInt32(Name)] == Convert.ToInt32("1"))
+            if (md_Declarations.Topo[Convert.ToInt32(Name)] == 1)
             {
                 // The same array object is stored under both keys, not a copy, so with Topo 1
                 // every write through Scrolling_PathA also moves the OUTB trace.
@@ -571,7 +571,7 @@ namespace ADP1047_Project
         }
         private void SetPathAB()
         {
-            if (md_Declarations.Topo[Convert.ToInt32(Name)] == Convert.ToInt32("1"))
+            if (md_Declarations.Topo[Convert.ToInt32(Name)] == 1)
             {
                 // In this branch Scrolling_PathB holds the same array, so one path string serves
                 // both traces.
@@ -670,7 +670,7 @@ namespace ADP1047_Project
                     TrA.Content = "TR = " + md_Declarations.OUTA_T[0, Convert.ToInt32(Name)].ToString("F2") + " us";
                     // This local holds the period in us and hides the field of the same name.
                     float TrA1 = (1000 / md_Declarations.SwitchFreq_Val[Convert.ToInt32(Name)]);
-                    if (md_Declarations.Topo[Convert.ToInt32(Name)] == Convert.ToInt32("1"))
+                    if (md_Declarations.Topo[Convert.ToInt32(Name)] == 1)
                         TrB.Content = TrA.Content;
                     else
                         TrB.Content = "TR = " + (md_Declarations.OUTA_T[0, Convert.ToInt32(Name)] + TrA1 / 2).ToString("F2") + " us";
@@ -679,7 +679,7 @@ namespace ADP1047_Project
                     if (md_Declarations.OUTA_T[1, Convert.ToInt32(Name)] > (1000 / md_Declarations.SwitchFreq_Val[Convert.ToInt32(Name)])) md_Declarations.OUTA_T[1, Convert.ToInt32(Name)] = (1000 / md_Declarations.SwitchFreq_Val[Convert.ToInt32(Name)]);
                     TfA.Content = "TF = " + md_Declarations.OUTA_T[1, Convert.ToInt32(Name)].ToString("F2") + " us";
                     float TfA1 = (1000 / md_Declarations.SwitchFreq_Val[Convert.ToInt32(Name)]);
-                    if (md_Declarations.Topo[Convert.ToInt32(Name)] == Convert.ToInt32("1"))
+                    if (md_Declarations.Topo[Convert.ToInt32(Name)] == 1)
                         TfB.Content = TfA.Content;
                     else
                         TfB.Content = "TF = " + (md_Declarations.OUTA_T[1, Convert.ToInt32(Name)] + TfA1 / 2).ToString("F2") + " us";
@@ -755,7 +755,7 @@ namespace ADP1047_Project
                 p.Data = Geometry.Parse("M " + (Declaration.risingEdgeOutAstart).ToString()
                        + " 30 H " + (Declaration.risingEdgeOutAEnd).ToString());
                 Path p2 = OutBRising;
-                if (md_Declarations.Topo[Convert.ToInt32(Name)] == Convert.ToInt32("1"))
+                if (md_Declarations.Topo[Convert.ToInt32(Name)] == 1)
                 {
                     p2.Data = p.Data;
                 }
@@ -838,7 +838,7 @@ namespace ADP1047_Project
                 p.Data = Geometry.Parse("M " + (Declaration.fallingEdgeOutAstart).ToString()
                         + " 23 H " + (Declaration.fallingEdgeOutAEnd).ToString());
 
-                if (md_Declarations.Topo[Convert.ToInt32(Name)] == Convert.ToInt32("1"))
+                if (md_Declarations.Topo[Convert.ToInt32(Name)] == 1)
                 {
                     pB.Data = p.Data;
                 }

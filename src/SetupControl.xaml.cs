@@ -269,7 +269,7 @@ namespace ADP1047_Project
                             FontWeight = FontWeights.Bold
                         };
                         // Writes index 12 back as the "Val" conversion of its own "Dis" value.
-                        md_Declarations.Board[Convert.ToInt32("12"), Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("12"), Convert.ToSingle(board_19)));
+                        md_Declarations.Board[12, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(board_19)));
                     }
 
                     textBlock2 = new TextBlock
@@ -395,7 +395,7 @@ namespace ADP1047_Project
                 {
                     if (md_Declarations.Dev_Type == "ADP1047")
                     {
-                        md_Declarations.Board[Convert.ToInt32("14"), Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("14"), Convert.ToSingle("1")));
+                        md_Declarations.Board[14, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 14, 1f));
                     }
 
                     Window window = Application.Current.MainWindow;
@@ -410,7 +410,7 @@ namespace ADP1047_Project
                 {
                     if (md_Declarations.Dev_Type == "ADP1047")
                     {
-                        md_Declarations.Board[Convert.ToInt32("14"), Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("14"), Convert.ToSingle("0")));
+                        md_Declarations.Board[14, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 14, 0f));
                     }
                 }
             }
@@ -434,14 +434,14 @@ namespace ADP1047_Project
                 string selectedOption = source_sense.SelectedOption;
                 string userInput = source_sense.UserInput;
                 Board5.Text = userInput;
-                md_Declarations.Board[Convert.ToInt32("5"), Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("5"), Convert.ToSingle(userInput)));
+                md_Declarations.Board[5, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 5, Convert.ToSingle(userInput)));
                 if (selectedOption == "Source")
                 {
                     sourceellipse.Visibility = Visibility.Visible;
                     sourcerect.Visibility = Visibility.Visible;
                     // Source mode stores 1 in ILIM_Sense and draws the same branch as Form_Setup,
                     // with the same guard against a second add.
-                    md_Declarations.ILIM_Sense[Convert.ToInt32(Name)] = Convert.ToInt32("1");
+                    md_Declarations.ILIM_Sense[Convert.ToInt32(Name)] = 1;
                     md_Conversion.Set_Val("ILIM Sense", Convert.ToInt32(Name));
                     SourceSelected = "True";
                     SenseSelected = "False";
@@ -491,7 +491,7 @@ namespace ADP1047_Project
                                 Foreground = newColor,
                                 FontWeight = FontWeights.Bold
                             };
-                            md_Declarations.Board[Convert.ToInt32("12"), Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("12"), Convert.ToSingle(board_19)));
+                            md_Declarations.Board[12, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(board_19)));
                         }
 
                         textBlock2 = new TextBlock
@@ -524,7 +524,7 @@ namespace ADP1047_Project
                     // reuses it.
                     sourceellipse.Visibility = Visibility.Hidden;
                     sourcerect.Visibility = Visibility.Hidden;
-                    md_Declarations.ILIM_Sense[Convert.ToInt32(Name)] = Convert.ToInt32("0");
+                    md_Declarations.ILIM_Sense[Convert.ToInt32(Name)] = 0;
                     md_Conversion.Set_Val("ILIM Sense", Convert.ToInt32(Name));
                     SourceSelected = "False";
                     SenseSelected = "True";
@@ -564,9 +564,8 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board6.Text = th;
-                    md_Declarations.Board[Convert.ToInt32("6"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("6"), Convert.ToSingle(th)));
-                    if (Convert.ToDouble("6") == 6)
-                        IIN_Sense();
+                    md_Declarations.Board[6, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 6, Convert.ToSingle(th)));
+                    IIN_Sense();
                 }
             }
             else if (border == Border_Register3)
@@ -578,9 +577,8 @@ namespace ADP1047_Project
                     th = vsnsm.UserInput;
                     Board1.Text = th;
 
-                    md_Declarations.Board[Convert.ToInt32("1"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("1"), Convert.ToSingle(th)));
-                    if (Convert.ToDouble("1") == 1)
-                        VIN_Setup();
+                    md_Declarations.Board[1, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 1, Convert.ToSingle(th)));
+                    VIN_Setup();
                 }
             }
             else if (border == Border_Register4)
@@ -591,9 +589,8 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board2.Text = th;
-                    md_Declarations.Board[Convert.ToInt32("2"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("2"), Convert.ToSingle(th)));
-                    if (Convert.ToDouble("2") == 2)
-                        VIN_Setup();
+                    md_Declarations.Board[2, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 2, Convert.ToSingle(th)));
+                    VIN_Setup();
                 }
             }
             else if (border == Border_Register5)
@@ -604,9 +601,8 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board3.Text = th;
-                    md_Declarations.Board[Convert.ToInt32("3"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("3"), Convert.ToSingle(th)));
-                    if (Convert.ToDouble("3") == 3)
-                        VOUT_Setup();
+                    md_Declarations.Board[3, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 3, Convert.ToSingle(th)));
+                    VOUT_Setup();
                 }
 
             }
@@ -618,9 +614,8 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board4.Text = th;
-                    md_Declarations.Board[Convert.ToInt32("4"), Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("4"), Convert.ToSingle(th)));
-                    if (Convert.ToDouble("4") == 4)
-                        VOUT_Setup();
+                    md_Declarations.Board[4, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 4, Convert.ToSingle(th)));
+                    VOUT_Setup();
                 }
             }
 
@@ -634,7 +629,7 @@ namespace ADP1047_Project
                     Board7.Text = th;
                     // Board7 feeds no scale setup. The POUT label picks up the new text on the next
                     // mouse press or Enter.
-                    md_Declarations.Board[Convert.ToInt32("7"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("7"), Convert.ToSingle(th)));
+                    md_Declarations.Board[7, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 7, Convert.ToSingle(th)));
                 }
 
             }
@@ -649,7 +644,7 @@ namespace ADP1047_Project
                     // unrounded input.
                     ILIM_TextBlock.Text = Math.Round(Convert.ToDouble(th)).ToString();
 
-                    md_Declarations.Board[Convert.ToInt32("12"), Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("12"), Convert.ToSingle(th)));
+                    md_Declarations.Board[12, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(th)));
                 }
 
             }
@@ -675,9 +670,9 @@ namespace ADP1047_Project
 
                 // Board[8] and Board[9] hold the inductance and its ESR, stored only when the
                 // dialog is confirmed.
-                md_Declarations.Board[Convert.ToInt32("8"), Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("8"), Convert.ToSingle(userInputL1)));
+                md_Declarations.Board[8, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 8, Convert.ToSingle(userInputL1)));
 
-                md_Declarations.Board[Convert.ToInt32("9"), Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("9"), Convert.ToSingle(userInputESR)));
+                md_Declarations.Board[9, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 9, Convert.ToSingle(userInputESR)));
             }
         }
 
@@ -699,9 +694,9 @@ namespace ADP1047_Project
 
                 // Board[18] and Board[19] hold the capacitance and its ESR, stored only when the
                 // dialog is confirmed.
-                md_Declarations.Board[Convert.ToInt32("18"), Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("18"), Convert.ToSingle(userInputC)));
+                md_Declarations.Board[18, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 18, Convert.ToSingle(userInputC)));
 
-                md_Declarations.Board[Convert.ToInt32("19"), Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", Convert.ToInt32("19"), Convert.ToSingle(userInputESR)));
+                md_Declarations.Board[19, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 19, Convert.ToSingle(userInputESR)));
             }
         }
         /// <summary>

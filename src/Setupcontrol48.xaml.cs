@@ -355,8 +355,8 @@ namespace ADP1047_Project
                         // Yes records bridgeless in both Board[14] and Topo and writes the
                         // topology to the device. No rebuilds the form through Form_Setup.
                         case MessageBoxResult.Yes:
-                            md_Declarations.Board[14, Conversions.ToInteger(Name)] = Conversions.ToSingle("1");
-                            md_Declarations.Topo[Conversions.ToInteger(Name)] = Conversions.ToInteger("1");
+                            md_Declarations.Board[14, Conversions.ToInteger(Name)] = 1f;
+                            md_Declarations.Topo[Conversions.ToInteger(Name)] = 1;
                             md_Conversion.Set_Val("Topo", Conversions.ToInteger(Name));
                             (mainWindow as MainWindow).MainTab.Items.Clear();
                             // The tab is replaced with the bridgeless page, and the top entry of
@@ -386,7 +386,7 @@ namespace ADP1047_Project
                     // Any other choice on ADP1048 stores the converted value of 0 at index 14.
                     // Topo is not written to the device here.
                     if (md_Declarations.Dev_Type == "ADP1048")
-                        md_Declarations.Board[int.Parse("14"), Conversions.ToInteger(Name)] = 1 * md_Conversion.Board_Conversion("Val", int.Parse("14"), float.Parse("0"));
+                        md_Declarations.Board[14, Conversions.ToInteger(Name)] = 1 * md_Conversion.Board_Conversion("Val", 14, 0f);
                 }
             }
         }
@@ -416,7 +416,7 @@ namespace ADP1047_Project
                 // Board_Conversion with "Val" turns the entered display value into stored form,
                 // the direction opposite to "Dis" in Form_Setup. Conversions.ToSingle throws
                 // InvalidCastException on non-numeric input.
-                md_Declarations.Board[5, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("5"), Conversions.ToSingle(userInput));
+                md_Declarations.Board[5, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 5, Conversions.ToSingle(userInput));
                 if (selectedOption == "Source")
                 {
                     Sourceellip48.Visibility = System.Windows.Visibility.Visible;
@@ -424,7 +424,7 @@ namespace ADP1047_Project
                     sourcerect.Visibility = System.Windows.Visibility.Visible;
                     // Source is stored as ILIM_Sense 1 and written to the device. Form_Setup reads
                     // the same value back and compares it with "1".
-                    md_Declarations.ILIM_Sense[Conversions.ToInteger(Name)] = Conversions.ToInteger("1");
+                    md_Declarations.ILIM_Sense[Conversions.ToInteger(Name)] = 1;
                     md_Conversion.Set_Val("ILIM Sense", Conversions.ToInteger(Name));
                     SourceSelected = "True";
                     SenseSelected = "False";
@@ -464,7 +464,7 @@ namespace ADP1047_Project
                     Sourceellip48.Visibility = System.Windows.Visibility.Hidden;
                     sourceellipse.Visibility = System.Windows.Visibility.Hidden;
                     sourcerect.Visibility = System.Windows.Visibility.Hidden;
-                    md_Declarations.ILIM_Sense[Conversions.ToInteger(Name)] = Conversions.ToInteger("0");
+                    md_Declarations.ILIM_Sense[Conversions.ToInteger(Name)] = 0;
                     md_Conversion.Set_Val("ILIM Sense", Conversions.ToInteger(Name));
                     SourceSelected = "False";
                     SenseSelected = "True";
@@ -499,10 +499,9 @@ namespace ADP1047_Project
                     // Update the register value and label with the user input
                     Board6.Text = userInput;
 
-                    md_Declarations.Board[6, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("6"), Conversions.ToSingle(userInput));
-                    // The condition is always true, so a new sense resistor always recomputes the
-                    // current scaling.
-                    if (Conversions.ToDouble("6") == 6) IIN_Sense();
+                    md_Declarations.Board[6, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 6, Conversions.ToSingle(userInput));
+                    // A new sense resistor always recomputes the current scaling.
+                    IIN_Sense();
                 }
             }
             if (border == Border_Resistor12)
@@ -523,7 +522,7 @@ namespace ADP1047_Project
                     Board12.Text = userInput;
 
 
-                    md_Declarations.Board[12, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("12"), Conversions.ToSingle(userInput));
+                    md_Declarations.Board[12, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 12, Conversions.ToSingle(userInput));
                 }
             }
             if (border == Border_Register3)
@@ -544,9 +543,9 @@ namespace ADP1047_Project
                     Board1.Text = userInput;
 
 
-                    md_Declarations.Board[1, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("1"), Conversions.ToSingle(userInput));
+                    md_Declarations.Board[1, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 1, Conversions.ToSingle(userInput));
                     // Either VIN divider resistor changes the input scaling, so it is recomputed.
-                    if (Conversions.ToDouble("1") == 1) VIN_Setup();
+                    VIN_Setup();
                 }
             }
             if (border == Border_Register4)
@@ -566,8 +565,8 @@ namespace ADP1047_Project
                     Board2.Text = userInput;
 
 
-                    md_Declarations.Board[2, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("2"), Conversions.ToSingle(userInput));
-                    if (Conversions.ToDouble("2") == 2) VIN_Setup();
+                    md_Declarations.Board[2, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 2, Conversions.ToSingle(userInput));
+                    VIN_Setup();
                 }
             }
             if (border == Border_Register5)
@@ -587,9 +586,9 @@ namespace ADP1047_Project
                     Board3.Text = userInput;
 
 
-                    md_Declarations.Board[3, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("3"), Conversions.ToSingle(userInput));
+                    md_Declarations.Board[3, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 3, Conversions.ToSingle(userInput));
                     // Either VOUT divider resistor changes the output scaling, so it is recomputed.
-                    if (Conversions.ToDouble("3") == 3) VOUT_Setup();
+                    VOUT_Setup();
                 }
             }
             if (border == Border_Register6)
@@ -609,8 +608,8 @@ namespace ADP1047_Project
                     Board4.Text = userInput;
 
 
-                    md_Declarations.Board[4, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("4"), Conversions.ToSingle(userInput));
-                    if (Conversions.ToDouble("4") == 4) VOUT_Setup();
+                    md_Declarations.Board[4, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 4, Conversions.ToSingle(userInput));
+                    VOUT_Setup();
                 }
             }
             if (border == Border_Register7)
@@ -632,7 +631,7 @@ namespace ADP1047_Project
 
                     // Board7 only feeds the POUT label, which refreshes on Enter or when the page
                     // loads.
-                    md_Declarations.Board[7, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", int.Parse("7"), Conversions.ToSingle(userInput));
+                    md_Declarations.Board[7, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 7, Conversions.ToSingle(userInput));
                 }
             }
         }
@@ -668,8 +667,8 @@ namespace ADP1047_Project
                     Board8.Text = Board8_1.Text;
                     Board9.Text = Board9_1.Text;
                 }
-                md_Declarations.Board[8, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("8"), Conversions.ToSingle(L1_userInput));
-                md_Declarations.Board[9, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("9"), Conversions.ToSingle(ESR_userInput));
+                md_Declarations.Board[8, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 8, Conversions.ToSingle(L1_userInput));
+                md_Declarations.Board[9, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 9, Conversions.ToSingle(ESR_userInput));
             }
         }
         private void BorderCapacitor_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -696,8 +695,8 @@ namespace ADP1047_Project
 
 
                 }
-                md_Declarations.Board[18, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("18"), Conversions.ToSingle(C_userInput));
-                md_Declarations.Board[19, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("19"), Conversions.ToSingle(ESR_userInput));
+                md_Declarations.Board[18, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 18, Conversions.ToSingle(C_userInput));
+                md_Declarations.Board[19, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 19, Conversions.ToSingle(ESR_userInput));
             }
         }
         private void SaveData()
@@ -750,8 +749,8 @@ namespace ADP1047_Project
 
 
                 }
-                md_Declarations.Board[18, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("18"), Conversions.ToSingle(C_userInput));
-                md_Declarations.Board[19, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", int.Parse("19"), Conversions.ToSingle(ESR_userInput));
+                md_Declarations.Board[18, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 18, Conversions.ToSingle(C_userInput));
+                md_Declarations.Board[19, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 19, Conversions.ToSingle(ESR_userInput));
             }
         }
 

@@ -205,8 +205,8 @@ namespace ADP1047_Project
                     switch (interleaveResult)
                     {
                         case MessageBoxResult.Yes:
-                            md_Declarations.Board[Conversions.ToInteger("14"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("14"), Conversions.ToSingle("0"));
-                            md_Declarations.Topo[Conversions.ToInteger(Name)] = Conversions.ToInteger("0");
+                            md_Declarations.Board[14, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 14, 0f);
+                            md_Declarations.Topo[Conversions.ToInteger(Name)] = 0;
                             var mainWindows = Application.Current.MainWindow;
                             ((MainWindow)mainWindows).MainTab.Items.Clear();
                             var control = new SetupControl();
@@ -226,7 +226,7 @@ namespace ADP1047_Project
                 {
                     // Picking anything other than Interleaved sets index 14 to 1 on ADP1048 only.
                     // Other devices keep their value.
-                    md_Declarations.Board[Conversions.ToInteger("14"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("14"), Conversions.ToSingle("1"));
+                    md_Declarations.Board[14, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 14, 1f);
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace ADP1047_Project
                     }
                     // data stays null when the dialog is cancelled, which leaves Board unchanged.
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("7"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("7"), Conversions.ToSingle(data));
+                        md_Declarations.Board[7, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 7, Conversions.ToSingle(data));
                 }
                 else if (border == Border_Register2)
                 {
@@ -265,11 +265,9 @@ namespace ADP1047_Project
                         Board6.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("6"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("6"), Conversions.ToSingle(data));
-                    // This condition always holds, so the IIN scaling is recomputed even after a
-                    // cancel.
-                    if (Conversions.ToDouble("6") == 6)
-                        IIN_Sense();
+                        md_Declarations.Board[6, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 6, Conversions.ToSingle(data));
+                    // The IIN scaling is recomputed even after a cancel.
+                    IIN_Sense();
                 }
                 else if (border == Border_Register3)
                 {
@@ -281,7 +279,7 @@ namespace ADP1047_Project
                         Board5.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("5"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("5"), Conversions.ToSingle(data));
+                        md_Declarations.Board[5, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 5, Conversions.ToSingle(data));
 
                 }
                 else if (border == Border_Register4)
@@ -294,11 +292,10 @@ namespace ADP1047_Project
                         Board3.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("3"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("3"), Conversions.ToSingle(data));
+                        md_Declarations.Board[3, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 3, Conversions.ToSingle(data));
                     // Indices 3 and 4 form the VOUT divider, so editing either one needs the VOUT
                     // scaling recomputed.
-                    if (Conversions.ToDouble("3") == 3)
-                        VOUT_Setup();
+                    VOUT_Setup();
                 }
                 else if (border == Border_Register5)
                 {
@@ -310,9 +307,8 @@ namespace ADP1047_Project
                         Board4.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("4"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("4"), Conversions.ToSingle(data));
-                    if (Conversions.ToDouble("4") == 4)
-                        VOUT_Setup();
+                        md_Declarations.Board[4, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 4, Conversions.ToSingle(data));
+                    VOUT_Setup();
                 }
                 else if (border == Border_Register6)
                 {
@@ -324,11 +320,10 @@ namespace ADP1047_Project
                         Board1.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("1"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("1"), Conversions.ToSingle(data));
+                        md_Declarations.Board[1, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 1, Conversions.ToSingle(data));
                     // Indices 1 and 2 form the VIN divider, so editing either one needs the VIN
                     // scaling recomputed.
-                    if (Conversions.ToDouble("1") == 1)
-                        VIN_Setup();
+                    VIN_Setup();
                 }
                 else if (border == Border_Register7)
                 {
@@ -340,9 +335,8 @@ namespace ADP1047_Project
                         Board2.Text = Math.Round(Convert.ToDouble(data)).ToString();
                     }
                     if (data != null)
-                        md_Declarations.Board[Conversions.ToInteger("2"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("2"), Conversions.ToSingle(data));
-                    if (Conversions.ToDouble("2") == 2)
-                        VIN_Setup();
+                        md_Declarations.Board[2, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 2, Conversions.ToSingle(data));
+                    VIN_Setup();
                 }
             }
         }
@@ -366,8 +360,8 @@ namespace ADP1047_Project
                     }
                     // Board is written even when the sender is not Border_Inductor. Only the text
                     // update depends on that check.
-                    md_Declarations.Board[Conversions.ToInteger("8"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("8"), Conversions.ToSingle(data1));
-                    md_Declarations.Board[Conversions.ToInteger("9"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("9"), Conversions.ToSingle(data2));
+                    md_Declarations.Board[8, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 8, Conversions.ToSingle(data1));
+                    md_Declarations.Board[9, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 9, Conversions.ToSingle(data2));
                 }
             }
         }
@@ -383,11 +377,10 @@ namespace ADP1047_Project
                 Board15.Text = Math.Round(Convert.ToDouble(data)).ToString();
             }
             if (data != null)
-                md_Declarations.Board[Conversions.ToInteger("15"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("15"), Conversions.ToSingle(data));
-            // This is always true, so the IIN scaling is redone after every click, cancelled or
-            // not. The turns count feeds the turns ratio there.
-            if (Conversions.ToDouble("15") == 15)
-                IIN_Sense();
+                md_Declarations.Board[15, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 15, Conversions.ToSingle(data));
+            // The IIN scaling is redone after every click, cancelled or not. The turns count feeds
+            // the turns ratio there.
+            IIN_Sense();
         }
 
         private void BorderCapacitor_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -406,8 +399,8 @@ namespace ADP1047_Project
                         Board18.Text = data1;
                         Board19.Text = data2;
                     }
-                    md_Declarations.Board[Conversions.ToInteger("18"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("18"), Conversions.ToSingle(data1));
-                    md_Declarations.Board[Conversions.ToInteger("19"), Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", Conversions.ToInteger("19"), Conversions.ToSingle(data2));
+                    md_Declarations.Board[18, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 18, Conversions.ToSingle(data1));
+                    md_Declarations.Board[19, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 19, Conversions.ToSingle(data2));
                 }
             }
         }
