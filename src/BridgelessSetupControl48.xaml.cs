@@ -274,7 +274,7 @@ namespace ADP1047_Project
                     if (md_Declarations.Dev_Type == "ADP1048") {
                         // Only the ADP1048 stores the converted form of 1 in slot 14. The ADP1047
                         // keeps its current value.
-                        md_Declarations.Board[14, Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", 14, 1f);
+                        md_Declarations.Board[14, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 14, 1f);
                     }
                 }
             }
@@ -292,7 +292,7 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board7.Text = newValue;
-                    md_Declarations.Board[7, Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", 7, Convert.ToSingle(newValue)));
+                    md_Declarations.Board[7, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 7, Convert.ToSingle(newValue));
                 }
             }
             else if (border == Border_Register2)
@@ -305,7 +305,7 @@ namespace ADP1047_Project
                     Board6.Text = newValue;
                     // The array slot is written before IIN_Sense because IIN_Sense reads slot 6 from
                     // md_Declarations.Board, not from the text block.
-                    md_Declarations.Board[6, Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", 6, Convert.ToSingle(newValue));
+                    md_Declarations.Board[6, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 6, Convert.ToSingle(newValue));
                     IIN_Sense();
                 }
             }
@@ -317,7 +317,7 @@ namespace ADP1047_Project
                 {
                     newValue = inputWindow.UserInput;
                     Board5.Text = newValue;
-                    md_Declarations.Board[5, Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", 5, Convert.ToSingle(newValue)));
+                    md_Declarations.Board[5, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 5, Convert.ToSingle(newValue));
                 }
             }
 
@@ -331,7 +331,7 @@ namespace ADP1047_Project
                     Board3.Text = newValue;
                     // This value is stored in slot 3, the top of the output divider ratio (slot 3 +
                     // slot 4) / slot 4 that VOUT_Setup reads.
-                    md_Declarations.Board[3, Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", 3, Convert.ToSingle(newValue)));
+                    md_Declarations.Board[3, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 3, Convert.ToSingle(newValue));
                     VOUT_Setup();
                 }
             }
@@ -345,7 +345,7 @@ namespace ADP1047_Project
                     Board4.Text = newValue;
                     // Slot 4 is the bottom of the output divider ratio, and a zero there divides by
                     // zero in VOUT_Setup.
-                    md_Declarations.Board[4, Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", 4, Convert.ToSingle(newValue)));
+                    md_Declarations.Board[4, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 4, Convert.ToSingle(newValue));
                     VOUT_Setup();
                 }
             }
@@ -358,7 +358,7 @@ namespace ADP1047_Project
                     newValue = inputWindow.UserInput;
                     Board1.Text = newValue;
                     // Slot 1 is the top of the input divider ratio (slot 1 + slot 2) / slot 2.
-                    md_Declarations.Board[1, Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", 1, Convert.ToSingle(newValue)));
+                    md_Declarations.Board[1, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 1, Convert.ToSingle(newValue));
                     VIN_Setup();
                 }
             }
@@ -372,7 +372,7 @@ namespace ADP1047_Project
                     Board2.Text = newValue;
                     // Slot 2 is the bottom of the input divider ratio, so VIN_Setup must run after it
                     // is written.
-                    md_Declarations.Board[2, Convert.ToInt32(Name)] = Convert.ToSingle(md_Conversion.Board_Conversion("Val", 2, Convert.ToSingle(newValue)));
+                    md_Declarations.Board[2, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 2, Convert.ToSingle(newValue));
                     VIN_Setup();
                 }
             }
@@ -407,8 +407,8 @@ namespace ADP1047_Project
                     Board8.Text = Board8_1.Text;
                     Board9.Text = Board9_1.Text;
                 }
-                md_Declarations.Board[8, Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", 8, Convert.ToSingle(l1NewValue));
-                md_Declarations.Board[9, Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", 9, Convert.ToSingle(esrNewValue));
+                md_Declarations.Board[8, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 8, Convert.ToSingle(l1NewValue));
+                md_Declarations.Board[9, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 9, Convert.ToSingle(esrNewValue));
             }
         }
         private void Turns_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -421,7 +421,7 @@ namespace ADP1047_Project
                 newValue = inputWindow.UserInput;
                 Board15.Text = newValue;
                 // Slot 15 is the turns ratio that IIN_Sense uses when the topology value is 1.
-                md_Declarations.Board[15, Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", 15, Convert.ToSingle(newValue));
+                md_Declarations.Board[15, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 15, Convert.ToSingle(newValue));
                 IIN_Sense();
             }
         }
@@ -440,8 +440,8 @@ namespace ADP1047_Project
                     Board18.Text = l1NewValue;
                     Board19.Text = esrNewValue;
                 }
-                md_Declarations.Board[18, Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", 18, Convert.ToSingle(l1NewValue));
-                md_Declarations.Board[19, Convert.ToInt32(Name)] = 1 * md_Conversion.Board_Conversion("Val", 19, Convert.ToSingle(esrNewValue));
+                md_Declarations.Board[18, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 18, Convert.ToSingle(l1NewValue));
+                md_Declarations.Board[19, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 19, Convert.ToSingle(esrNewValue));
             }
         }
         private void CloseButton(object sender, RoutedEventArgs e)

@@ -269,7 +269,7 @@ namespace ADP1047_Project
                             FontWeight = FontWeights.Bold
                         };
                         // Writes index 12 back as the "Val" conversion of its own "Dis" value.
-                        md_Declarations.Board[12, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(board_19)));
+                        md_Declarations.Board[12, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(board_19));
                     }
 
                     textBlock2 = new TextBlock
@@ -395,7 +395,7 @@ namespace ADP1047_Project
                 {
                     if (md_Declarations.Dev_Type == "ADP1047")
                     {
-                        md_Declarations.Board[14, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 14, 1f));
+                        md_Declarations.Board[14, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 14, 1f);
                     }
 
                     Window window = Application.Current.MainWindow;
@@ -410,7 +410,7 @@ namespace ADP1047_Project
                 {
                     if (md_Declarations.Dev_Type == "ADP1047")
                     {
-                        md_Declarations.Board[14, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 14, 0f));
+                        md_Declarations.Board[14, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 14, 0f);
                     }
                 }
             }
@@ -434,7 +434,7 @@ namespace ADP1047_Project
                 string selectedOption = source_sense.SelectedOption;
                 string userInput = source_sense.UserInput;
                 Board5.Text = userInput;
-                md_Declarations.Board[5, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 5, Convert.ToSingle(userInput)));
+                md_Declarations.Board[5, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 5, Convert.ToSingle(userInput));
                 if (selectedOption == "Source")
                 {
                     sourceellipse.Visibility = Visibility.Visible;
@@ -491,7 +491,7 @@ namespace ADP1047_Project
                                 Foreground = newColor,
                                 FontWeight = FontWeights.Bold
                             };
-                            md_Declarations.Board[12, Convert.ToInt32(Name)] = (float)(md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(board_19)));
+                            md_Declarations.Board[12, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(board_19));
                         }
 
                         textBlock2 = new TextBlock
@@ -564,7 +564,7 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board6.Text = th;
-                    md_Declarations.Board[6, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 6, Convert.ToSingle(th)));
+                    md_Declarations.Board[6, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 6, Convert.ToSingle(th));
                     IIN_Sense();
                 }
             }
@@ -577,7 +577,7 @@ namespace ADP1047_Project
                     th = vsnsm.UserInput;
                     Board1.Text = th;
 
-                    md_Declarations.Board[1, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 1, Convert.ToSingle(th)));
+                    md_Declarations.Board[1, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 1, Convert.ToSingle(th));
                     VIN_Setup();
                 }
             }
@@ -589,7 +589,7 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board2.Text = th;
-                    md_Declarations.Board[2, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 2, Convert.ToSingle(th)));
+                    md_Declarations.Board[2, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 2, Convert.ToSingle(th));
                     VIN_Setup();
                 }
             }
@@ -601,7 +601,7 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board3.Text = th;
-                    md_Declarations.Board[3, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 3, Convert.ToSingle(th)));
+                    md_Declarations.Board[3, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 3, Convert.ToSingle(th));
                     VOUT_Setup();
                 }
 
@@ -614,7 +614,7 @@ namespace ADP1047_Project
                 {
                     th = vsnsm.UserInput;
                     Board4.Text = th;
-                    md_Declarations.Board[4, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 4, Convert.ToSingle(th)));
+                    md_Declarations.Board[4, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 4, Convert.ToSingle(th));
                     VOUT_Setup();
                 }
             }
@@ -629,7 +629,7 @@ namespace ADP1047_Project
                     Board7.Text = th;
                     // Board7 feeds no scale setup. The POUT label picks up the new text on the next
                     // mouse press or Enter.
-                    md_Declarations.Board[7, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 7, Convert.ToSingle(th)));
+                    md_Declarations.Board[7, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 7, Convert.ToSingle(th));
                 }
 
             }
@@ -644,7 +644,7 @@ namespace ADP1047_Project
                     // unrounded input.
                     ILIM_TextBlock.Text = Math.Round(Convert.ToDouble(th)).ToString();
 
-                    md_Declarations.Board[12, Convert.ToInt32(Name)] = 1.000f * (float)(md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(th)));
+                    md_Declarations.Board[12, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 12, Convert.ToSingle(th));
                 }
 
             }
@@ -670,9 +670,9 @@ namespace ADP1047_Project
 
                 // Board[8] and Board[9] hold the inductance and its ESR, stored only when the
                 // dialog is confirmed.
-                md_Declarations.Board[8, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 8, Convert.ToSingle(userInputL1)));
+                md_Declarations.Board[8, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 8, Convert.ToSingle(userInputL1));
 
-                md_Declarations.Board[9, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 9, Convert.ToSingle(userInputESR)));
+                md_Declarations.Board[9, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 9, Convert.ToSingle(userInputESR));
             }
         }
 
@@ -694,9 +694,9 @@ namespace ADP1047_Project
 
                 // Board[18] and Board[19] hold the capacitance and its ESR, stored only when the
                 // dialog is confirmed.
-                md_Declarations.Board[18, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 18, Convert.ToSingle(userInputC)));
+                md_Declarations.Board[18, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 18, Convert.ToSingle(userInputC));
 
-                md_Declarations.Board[19, Convert.ToInt32(Name)] =  1.000f * (float)(md_Conversion.Board_Conversion("Val", 19, Convert.ToSingle(userInputESR)));
+                md_Declarations.Board[19, Convert.ToInt32(Name)] = md_Conversion.Board_Conversion("Val", 19, Convert.ToSingle(userInputESR));
             }
         }
         /// <summary>

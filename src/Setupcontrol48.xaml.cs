@@ -386,7 +386,7 @@ namespace ADP1047_Project
                     // Any other choice on ADP1048 stores the converted value of 0 at index 14.
                     // Topo is not written to the device here.
                     if (md_Declarations.Dev_Type == "ADP1048")
-                        md_Declarations.Board[14, Conversions.ToInteger(Name)] = 1 * md_Conversion.Board_Conversion("Val", 14, 0f);
+                        md_Declarations.Board[14, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 14, 0f);
                 }
             }
         }
@@ -416,7 +416,7 @@ namespace ADP1047_Project
                 // Board_Conversion with "Val" turns the entered display value into stored form,
                 // the direction opposite to "Dis" in Form_Setup. Conversions.ToSingle throws
                 // InvalidCastException on non-numeric input.
-                md_Declarations.Board[5, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 5, Conversions.ToSingle(userInput));
+                md_Declarations.Board[5, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 5, Conversions.ToSingle(userInput));
                 if (selectedOption == "Source")
                 {
                     Sourceellip48.Visibility = System.Windows.Visibility.Visible;
@@ -499,7 +499,7 @@ namespace ADP1047_Project
                     // Update the register value and label with the user input
                     Board6.Text = userInput;
 
-                    md_Declarations.Board[6, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 6, Conversions.ToSingle(userInput));
+                    md_Declarations.Board[6, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 6, Conversions.ToSingle(userInput));
                     // A new sense resistor always recomputes the current scaling.
                     IIN_Sense();
                 }
@@ -522,7 +522,7 @@ namespace ADP1047_Project
                     Board12.Text = userInput;
 
 
-                    md_Declarations.Board[12, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 12, Conversions.ToSingle(userInput));
+                    md_Declarations.Board[12, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 12, Conversions.ToSingle(userInput));
                 }
             }
             if (border == Border_Register3)
@@ -543,7 +543,7 @@ namespace ADP1047_Project
                     Board1.Text = userInput;
 
 
-                    md_Declarations.Board[1, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 1, Conversions.ToSingle(userInput));
+                    md_Declarations.Board[1, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 1, Conversions.ToSingle(userInput));
                     // Either VIN divider resistor changes the input scaling, so it is recomputed.
                     VIN_Setup();
                 }
@@ -565,7 +565,7 @@ namespace ADP1047_Project
                     Board2.Text = userInput;
 
 
-                    md_Declarations.Board[2, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 2, Conversions.ToSingle(userInput));
+                    md_Declarations.Board[2, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 2, Conversions.ToSingle(userInput));
                     VIN_Setup();
                 }
             }
@@ -586,7 +586,7 @@ namespace ADP1047_Project
                     Board3.Text = userInput;
 
 
-                    md_Declarations.Board[3, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 3, Conversions.ToSingle(userInput));
+                    md_Declarations.Board[3, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 3, Conversions.ToSingle(userInput));
                     // Either VOUT divider resistor changes the output scaling, so it is recomputed.
                     VOUT_Setup();
                 }
@@ -608,7 +608,7 @@ namespace ADP1047_Project
                     Board4.Text = userInput;
 
 
-                    md_Declarations.Board[4, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 4, Conversions.ToSingle(userInput));
+                    md_Declarations.Board[4, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 4, Conversions.ToSingle(userInput));
                     VOUT_Setup();
                 }
             }
@@ -631,7 +631,7 @@ namespace ADP1047_Project
 
                     // Board7 only feeds the POUT label, which refreshes on Enter or when the page
                     // loads.
-                    md_Declarations.Board[7, Conversions.ToInteger(Name)] = (float)md_Conversion.Board_Conversion("Val", 7, Conversions.ToSingle(userInput));
+                    md_Declarations.Board[7, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 7, Conversions.ToSingle(userInput));
                 }
             }
         }
@@ -667,8 +667,8 @@ namespace ADP1047_Project
                     Board8.Text = Board8_1.Text;
                     Board9.Text = Board9_1.Text;
                 }
-                md_Declarations.Board[8, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 8, Conversions.ToSingle(L1_userInput));
-                md_Declarations.Board[9, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 9, Conversions.ToSingle(ESR_userInput));
+                md_Declarations.Board[8, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 8, Conversions.ToSingle(L1_userInput));
+                md_Declarations.Board[9, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 9, Conversions.ToSingle(ESR_userInput));
             }
         }
         private void BorderCapacitor_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -695,8 +695,8 @@ namespace ADP1047_Project
 
 
                 }
-                md_Declarations.Board[18, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 18, Conversions.ToSingle(C_userInput));
-                md_Declarations.Board[19, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 19, Conversions.ToSingle(ESR_userInput));
+                md_Declarations.Board[18, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 18, Conversions.ToSingle(C_userInput));
+                md_Declarations.Board[19, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 19, Conversions.ToSingle(ESR_userInput));
             }
         }
         private void SaveData()
@@ -749,8 +749,8 @@ namespace ADP1047_Project
 
 
                 }
-                md_Declarations.Board[18, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 18, Conversions.ToSingle(C_userInput));
-                md_Declarations.Board[19, Conversions.ToInteger(Name)] = 1 * (float)md_Conversion.Board_Conversion("Val", 19, Conversions.ToSingle(ESR_userInput));
+                md_Declarations.Board[18, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 18, Conversions.ToSingle(C_userInput));
+                md_Declarations.Board[19, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 19, Conversions.ToSingle(ESR_userInput));
             }
         }
 
