@@ -224,8 +224,10 @@ namespace ADP1047_Project
 			if (!string.IsNullOrEmpty(Measurnment_comboBox.Text) && Measurnment_comboBox.Text == "Flags")
 			{
 				strMeasurnment = Measurnment_comboBox.Text;
-				// For Flags, strOffset carries the flag option text, such as "div 3", and strScale
-				// keeps its earlier value.
+				// For Flags, strOffset is set to the flag option text, such as "div 3". The check
+				// below still runs: with a value in the hidden offset box it puts that number back
+				// in strOffset and the scale in strScale, which the caller parses before it takes
+				// the flag option from flagOption_comboBox itself.
 				strOffset = flagOption_comboBox.Text;
 				this.Close();
 			}
