@@ -92,7 +92,6 @@ namespace ADP1047_Project
         //terminal window, and also stopping the "Do you want to apply (...). changes" message box from generating
         private bool isInitialSetupComplete = false;
         bool isComboBoxChanged = false;
-        bool isApplySettingsClicked = false;
         /// <summary>
         /// Set by the Disable check boxes, and also read by CloseButton to trigger the
         /// unapplied-changes prompt.
@@ -376,7 +375,6 @@ namespace ADP1047_Project
         /// </summary>
         private void btnSave_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            isApplySettingsClicked = false;
             Variable_Change = false;
             isCBchecked = false;
             Apply_Changes();
@@ -482,20 +480,18 @@ namespace ADP1047_Project
         {
             if (Variable_Change || isCBchecked)
             {   
-                if(!isApplySettingsClicked) { 
-                        MessageBoxResult result = MessageBox.Show("The settings you have changed have not been applied to the GUI, Apply Settings now?", "Warning", MessageBoxButton.YesNoCancel);
-                        if (result == MessageBoxResult.Yes)
-                        {
-                            Apply_Changes();
-                        }
-                        else if (result == MessageBoxResult.Cancel)
-                        {
-                            // Marks the routed Click as handled so it does not bubble past this
-                            // control.
-                            e.Handled = true;
-                            return;
-                        }
-                    }
+                MessageBoxResult result = MessageBox.Show("The settings you have changed have not been applied to the GUI, Apply Settings now?", "Warning", MessageBoxButton.YesNoCancel);
+                if (result == MessageBoxResult.Yes)
+                {
+                    Apply_Changes();
+                }
+                else if (result == MessageBoxResult.Cancel)
+                {
+                    // Marks the routed Click as handled so it does not bubble past this
+                    // control.
+                    e.Handled = true;
+                    return;
+                }
             }
             // The panel is hidden, not destroyed, so the next show reuses this instance and its
             // field values.

@@ -55,7 +55,6 @@ namespace ADP1047_Project
             TrB1 = (double)0f, Tf2 = (double)5.12;
         private bool A1 = true;
         private bool A2 = true;
-        private bool isApplyClicked = false;
 
         public PWMSettingsControl()
         {
@@ -1875,19 +1874,16 @@ namespace ADP1047_Project
         {
             if (Variable_Change)
             {
-                if (!isApplyClicked)
+                var x = MessageBox.Show("The settings you have changed have not been applied to the GUI, Apply Settings now?",
+                               "Warning", System.Windows.MessageBoxButton.YesNoCancel);
+                if (x == MessageBoxResult.Yes)
+                    Apply_Changes();
+                else if (x == MessageBoxResult.No)
+                { }
+                else
                 {
-                    var x = MessageBox.Show("The settings you have changed have not been applied to the GUI, Apply Settings now?",
-                                   "Warning", System.Windows.MessageBoxButton.YesNoCancel);
-                    if (x == MessageBoxResult.Yes)
-                        Apply_Changes();
-                    else if (x == MessageBoxResult.No)
-                    { }
-                    else
-                    {
-                        e.Handled = true;
-                        return;
-                    }
+                    e.Handled = true;
+                    return;
                 }
             }
 

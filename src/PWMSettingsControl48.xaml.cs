@@ -65,7 +65,6 @@ namespace ADP1047_Project
         private  float MF1 = 0F;
         float MR2 = 0;
         float MF2 = 0;
-        bool isApplyClicked = false;
 
         public PWMSettingsControl48()
         {
@@ -1671,22 +1670,19 @@ namespace ADP1047_Project
         {
             if (Variable_Change == true)
             {
-                if (isApplyClicked == false)
+                MessageBoxResult msgbox1 = MessageBox.Show("The settings you have changed have not been applied to the GUI, Apply Settings now?", "Warning", MessageBoxButton.YesNoCancel);
+                if (msgbox1 == MessageBoxResult.Yes)
                 {
-                    MessageBoxResult msgbox1 = MessageBox.Show("The settings you have changed have not been applied to the GUI, Apply Settings now?", "Warning", MessageBoxButton.YesNoCancel);
-                    if (msgbox1 == MessageBoxResult.Yes)
-                    {
-                        Apply_Changes();
-                    }
-                    else if (msgbox1 == MessageBoxResult.No)
-                    {
-                        ;
-                    }
-                    else
-                    {
-                        e.Handled = true;
-                        return;
-                    }
+                    Apply_Changes();
+                }
+                else if (msgbox1 == MessageBoxResult.No)
+                {
+                    ;
+                }
+                else
+                {
+                    e.Handled = true;
+                    return;
                 }
             }
             else
