@@ -16,15 +16,14 @@ public partial class ILIM_InputWindow : Window
     public string Source { get; set; }
     public string CSTrim_frm { get; set; }
     /// <summary>
-    /// Form_Setup runs again when the window loads, so that lookup uses the index the caller set
-    /// after construction.
+    /// Form_Setup runs when the window loads, so that lookup uses the index the caller set after
+    /// construction.
     /// </summary>
     public string Name = "0";  //This is setup later to track what value it is
     public ILIM_InputWindow()
     {
         InitializeComponent();
         DataContext = this;
-        Form_Setup(); ;
         Loaded += (s, e) => Form_Setup();
         Loaded += (s, e) => inputTextBox.Text = Value;
     }
