@@ -65,6 +65,7 @@ namespace ADP1047_Project
                     circuitCanvas.Children.Remove(line1);
                     circuitCanvas.Children.Remove(line2);
                     circuitCanvas.Children.Remove(Border_ILIM_Resistor);
+                    circuitCanvas.Children.Remove(ILIM_TextBlock);
                     circuitCanvas.Children.Remove(mOhmTextBlock);
                    
                     line1 = new System.Windows.Shapes.Line
@@ -157,8 +158,6 @@ namespace ADP1047_Project
                     {
                         circuitCanvas.Children.Add(Border_ILIM_Resistor);
                     }
-                    // ILIM_TextBlock is kept across calls, so it is taken off before it is added again.
-                    circuitCanvas.Children.Remove(ILIM_TextBlock);
                     circuitCanvas.Children.Add(ILIM_TextBlock);
                     circuitCanvas.Children.Add(mOhmTextBlock);
 
