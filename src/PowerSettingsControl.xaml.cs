@@ -62,7 +62,6 @@ namespace ADP1047_Project
 
 
         private double mulFactor;
-        private string original_val;
 
         /// <summary>
         /// The span between these two rounds to 328.667 in calculateMulFactor. The 388 and 59
@@ -673,7 +672,12 @@ namespace ADP1047_Project
             if (s.Text != "")
             {
                 s.FontSize = 12;
-                newCurrent = Convert.ToInt32(s.Text);
+                // Text that is not a whole number in the int range (a pasted word or a very long
+                // digit string) is left in the box and not applied.
+                if (!int.TryParse(s.Text, out newCurrent))
+                {
+                    return;
+                }
             }
 
 
@@ -692,9 +696,6 @@ namespace ADP1047_Project
                 currentObject.CustomFrontLine(535, calculateCurrentY(startY, currentObject.current, mulFactor), 643, calculateCurrentY(startY, currentObject.current, mulFactor));
                 currentObject.CustomSideLine(643, calculateCurrentY(startY, currentObject.current, mulFactor), 680, calculateCurrentY(startY, currentObject.current, mulFactor) - 25);
                 currentObject.CustomConnectionLine(GridX, currentObject.ConnectionLine.Y1, 535, calculateCurrentY(startY, currentObject.current, mulFactor));
-                // Last accepted text, restored when a later entry is rejected. It is one field
-                // shared by all boxes.
-                original_val = s.Text;
                 if (currentObject.tag == "power_overPowerWarning")
                 {
                     md_Declarations.PINOPW[Convert.ToInt32(Name)] = newCurrent;
@@ -715,8 +716,9 @@ namespace ADP1047_Project
             else
             {
                 MessageBox.Show("Input value is higher than the max range", "Alert", MessageBoxButton.OK, MessageBoxImage.Information);
-                // Assigning Text raises TextChanged again with the restored value.
-                s.Text = original_val;
+                // The box gets back its own line's value; assigning Text raises TextChanged again
+                // with it.
+                s.Text = Convert.ToInt32(clickedObject.Current).ToString();
             }
         }
 

@@ -54,7 +54,6 @@ namespace ADP1047_Project
         /// </summary>
         private int isClicked = 1;
 
-        private string original_val;
         /// <summary>
         /// Parsed with Convert.ToInt32 as the index into the md_Declarations arrays and the
         /// md_Conversion calls.
@@ -252,8 +251,6 @@ namespace ADP1047_Project
                 // handler, so 107.9 steps are stored as 108.
                 var CurrentY = Math.Round(Math.Abs((roundNumber(startY) - roundNumber(currentObject.FrontLine.Y1)) * mulFactor) / 3.125);
                 currentObject.Current = CurrentY * 3.125;
-  
-                original_val = txt.Text;
 
                 if (currentObject.tag == "temp_OTWarn")
                 {
@@ -269,9 +266,9 @@ namespace ADP1047_Project
             else
             {
                 MessageBox.Show("Input value is higher than the max range", "Alert", MessageBoxButton.OK, MessageBoxImage.Information);
-                // Assigning Text raises TextChanged again, so this handler runs once more with the
-                // restored text.
-                txt.Text = original_val;
+                // The box gets back its own line's value. Assigning Text raises TextChanged again,
+                // so this handler runs once more with the restored text.
+                txt.Text = $"{current.Current}";
             }
         }
 

@@ -678,13 +678,9 @@ namespace ADP1047_Project
         }
 
         /// <summary>
-        /// One field shared by all boxes. It holds the last text any box accepted.
-        /// </summary>
-        string original_val;
-        /// <summary>
         /// Applies a typed value: it moves the line and writes the matching setting. Values from 0
-        /// up to the selected range are accepted; anything else brings up the alert and restores
-        /// the text.
+        /// up to the selected range are accepted; anything else brings up the alert and puts back
+        /// the value of this box's own line.
         /// </summary>
         private void current_changed(object sender, TextChangedEventArgs e)
         {
@@ -699,15 +695,19 @@ namespace ADP1047_Project
                 if (textboxObj.Text != "")
                 {
                     textboxObj.FontSize = 12;
-                    // Convert.ToInt32 throws on a digit string beyond the int range.
-                    num = Convert.ToInt32(textboxObj.Text);
+                    // Text that is not a whole number in the int range (a pasted word or a very
+                    // long digit string) is left in the box and not applied.
+                    if (!int.TryParse(textboxObj.Text, out num))
+                    {
+                        return;
+                    }
                 }
                 var selectedItem = comboBox.SelectedItem as ComboBoxItem;
                 var option = selectedItem.Content.ToString();
                 double maxValue = Convert.ToDouble(option);
 
                 var customLine = textboxObj.Tag as CustomLine;
-                // A box whose Tag is not a CustomLine also falls to the alert branch.
+                // Each box this handler serves holds its own line in Tag; the alert branch reads it.
                 if (customLine != null && num >= 0 && num <= maxValue)
                 {
 
@@ -716,7 +716,6 @@ namespace ADP1047_Project
                     currentObject.CustomFrontLine(535, calculateCurrentY(startY, currentObject.current, mulFactor), 643, calculateCurrentY(startY, currentObject.current, mulFactor));
                     currentObject.CustomSideLine(643, calculateCurrentY(startY, currentObject.current, mulFactor), 680, calculateCurrentY(startY, currentObject.current, mulFactor) - 25);
                     currentObject.CustomConnectionLine(345, currentObject.ConnectionLine.Y1, 535, calculateCurrentY(startY, currentObject.current, mulFactor));
-                    original_val = textboxObj.Text;
 
                     if (currentObject.tag == "Accurate OV Fault = ")
                     {
@@ -764,7 +763,7 @@ namespace ADP1047_Project
                 {
                     MessageBox.Show("Input value is higher than the max range", "Alert", MessageBoxButton.OK, MessageBoxImage.Information);
                     // Restoring the text raises this handler again with the restored value.
-                    textboxObj.Text = original_val;
+                    textboxObj.Text = Convert.ToInt32(customLine.Current).ToString();
                 }
             }
             Update_Mantissa();

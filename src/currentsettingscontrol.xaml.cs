@@ -51,7 +51,6 @@ namespace ADP1047_Project
         private CustomLine OC_Fault;
         private CustomLine Fast_OC_Fault;
         private double mulFactor;
-        private string original_val;
         private int isClicked = 1;
 
 
@@ -372,10 +371,14 @@ namespace ADP1047_Project
             {
                 TextBox text_cl = sender as TextBox;
                 double val = 0.0;
-                // An empty box counts as 0 A.
+                // An empty box counts as 0 A. Text that is not a number, such as a lone decimal
+                // point or pasted words, is left in the box and not applied.
                 if (text_cl.Text != "")
                 {
-                    val = Convert.ToDouble(text_cl.Text);
+                    if (!double.TryParse(text_cl.Text, out val))
+                    {
+                        return;
+                    }
                 }
                 ComboBoxItem comboBoxItem = comboBox.SelectedItem as ComboBoxItem;
                 string sle = comboBoxItem.Content.ToString();
@@ -389,7 +392,7 @@ namespace ADP1047_Project
                     max = Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(1, Conversions.ToInteger(Name)), 2))));
                 }
                 CustomLine cL = (text_cl.Tag as CustomLine);
-                // Out-of-range text is rejected, and the box goes back to the last accepted text.
+                // Out-of-range text is rejected, and the box goes back to its own line's value.
                 // That change fires this handler again with the restored value.
                 if ((cL != null) && (val >= 0) && (val <= max))
                 {
@@ -399,7 +402,6 @@ namespace ADP1047_Project
                     currentObject.CustomFrontLine(535, calculateCurrentY(startY, currentObject.current, mulFactor), 635, calculateCurrentY(startY, currentObject.current, mulFactor));
                     currentObject.CustomSideLine(635, calculateCurrentY(startY, currentObject.current, mulFactor), 670, calculateCurrentY(startY, currentObject.current, mulFactor) - 25);
                     currentObject.CustomConnectionLine(GridX, currentObject.ConnectionLine.Y1, 535, calculateCurrentY(startY, currentObject.current, mulFactor));
-                    original_val = text_cl.Text;
 
                     // SAVING the Calculations in the respective fields.
                     if (currentObject.tag == "current_ocWarn")
@@ -423,7 +425,7 @@ namespace ADP1047_Project
                 else
                 {
                     MessageBox.Show("Input value is higher than the max range", "Alert", MessageBoxButton.OK, MessageBoxImage.Information);
-                    text_cl.Text = original_val;
+                    text_cl.Text = cL.Current.ToString("0.00");
                 }
             }
         }

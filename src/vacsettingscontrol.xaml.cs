@@ -46,7 +46,6 @@ namespace ADP1047_Project
         /// </summary>
         double startY = 387.80952380952385;
         double endY = 59.14285714285725;
-        string original_val;
 
         int isClicked = 1;
         float temp;
@@ -721,7 +720,8 @@ namespace ADP1047_Project
         {
             // Applies a typed value. Empty text counts as 0. A value from 0 up to the selected
             // range moves the line and is stored. Anything else is refused, and the box reverts to
-            // original_val, which raises this handler again.
+            // its own line's value, which raises this handler again. Text that is not a number
+            // (pasted words) is left in the box and not applied.
             var s = sender as TextBox;
             if (s != null)
             {
@@ -731,12 +731,15 @@ namespace ADP1047_Project
                 if (tbox.Text != "")
                 {
                     tbox.FontSize = 12;
-                    val = Convert.ToDouble(tbox.Text);
+                    if (!double.TryParse(tbox.Text, out val))
+                    {
+                        return;
+                    }
                 }
                 ComboBoxItem selectedItem = comboBox.SelectedItem as ComboBoxItem;
                 double comboboxvalue = Convert.ToDouble(selectedItem.Content);
-                // The box's Tag must be its CustomLine. A box without one goes to the alert
-                // branch.
+                // The box's Tag is its CustomLine, which the alert branch also reads to restore
+                // the box.
                 CustomLine AssociatedObject = tbox.Tag as CustomLine;
                 if (AssociatedObject != null && val >= 0 && val <= comboboxvalue)
                 {
@@ -750,7 +753,6 @@ namespace ADP1047_Project
                     // Keeps the row end (Y1) and moves only the bar end.
                     currentObject.CustomConnectionLine(345, currentObject.ConnectionLine.Y1,
                         510, calculateCurrentY(startY, currentObject.current, mulFactor));
-                    original_val = tbox.Text;
                     // The shaded area follows a typed VIN_On value.
                     if (currentObject.defaultString1 == "VIN_On = ")
                     {
@@ -821,7 +823,7 @@ namespace ADP1047_Project
                 else
                 {
                     MessageBox.Show("Input value is higher than the max range", "Alert", MessageBoxButton.OK, MessageBoxImage.Information);
-                    tbox.Text = original_val;
+                    tbox.Text = AssociatedObject.Current.ToString();
                 }
             }
 
