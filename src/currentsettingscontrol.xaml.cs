@@ -624,28 +624,29 @@ namespace ADP1047_Project
                     currentObject.Current = Math.Abs((roundNumber(startY) - roundNumber(currentObject.FrontLine.Y1)) * mulFactor); // should be from 0 to max value, same as build labels.
                     float cur = (float)currentObject.Current;
                     float value = 0.0f;
-                    // cur is passed by ref, and Y_2_V rounds it in place to a whole number. So the
-                    // threshold stored below and the rms text use whole amps, while the text box
-                    // shows Current to two places.
+                    // cur is passed by ref, and Y_2_V rounds it in place to a whole number, so cur
+                    // serves only the rms text. The thresholds below store Current, which the text
+                    // set rounds to the two places the box shows.
                     value = Y_2_V(ref cur);
                     currentObject.rms = (cur * 0.707).ToString("0.00");
                     // Setting the text fires current_changed, which redraws the line from the
-                    // two-decimal text and writes the register before the writes below run.
+                    // two-decimal text, sets Current to it and writes the register before the writes
+                    // below run.
                     currentObject.dynamicLabel1.Text = currentObject.Current.ToString("0.00");
 
                     if (currentObject.tag == "current_ocWarn")
                     {
-                        md_Declarations.CSAOCPW[Conversions.ToInteger(Name)] = (float)cur;
+                        md_Declarations.CSAOCPW[Conversions.ToInteger(Name)] = (float)currentObject.Current;
                         md_Conversion.Set_Val("csaocw thresh", Conversions.ToInteger(Name));
                     }
                     else if (currentObject.tag == "current_ocfault")
                     {
-                        md_Declarations.CSAOCPF[Conversions.ToInteger(Name)] = (float)cur;
+                        md_Declarations.CSAOCPF[Conversions.ToInteger(Name)] = (float)currentObject.Current;
                         md_Conversion.Set_Val("csaocf thresh", Conversions.ToInteger(Name));
                     }
                     else if (currentObject.tag == "current_fastocFault")
                     {
-                        md_Declarations.CSFOCPF[Conversions.ToInteger(Name)] = FOCP_Set(cur);
+                        md_Declarations.CSFOCPF[Conversions.ToInteger(Name)] = FOCP_Set((float)currentObject.Current);
                         md_Conversion.Set_Val("csfocf thresh", Conversions.ToInteger(Name));
                     }
                 }
