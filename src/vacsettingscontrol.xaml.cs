@@ -1169,9 +1169,9 @@ namespace ADP1047_Project
         {
             // Puts the lines back in their allowed order after a drag or an Enter, in this
             // sequence: Hysteresis no more than 38 below Super_High_Line; UV_Hyst at least
-            // UV_Fault; Super_High_Line at most 308, with Hysteresis moved down by the same
-            // amount; Hysteresis no higher than Super_High_Line. SLOLine is then stored and the
-            // label rows are rebuilt. Example: 300 and 250 become 300 and 262.
+            // UV_Fault; Super_High_Line at most 308 (stored and written), with Hysteresis moved
+            // down by the same amount; Hysteresis no higher than Super_High_Line. SLOLine is then
+            // stored and the label rows are rebuilt. Example: 300 and 250 become 300 and 262.
             ComboBoxItem selectedItem = comboBox.SelectedItem as ComboBoxItem;
             List<CustomLine> sortedObjects;
             if (Super_High_Line.Current - Hysteresis.Current > 38)
@@ -1246,6 +1246,10 @@ namespace ADP1047_Project
                 temp2 = Y_2_V(ref temp1);
                 Super_High_Line.rms = (roundNumber(temp1 * 1.4141)).ToString();
                 Super_High_Line.dynamicLabel1.TextChanged += current_changed;
+                // The clamped threshold is stored and written, with the same cap as a typed value,
+                // before SLOLine below is written against it.
+                md_Declarations.SHILine[Convert.ToInt32(Name)] = Math.Min((float)Super_High_Line.Current, md_Conversion.SHL_Line(2047, Convert.ToInt32(Name), "G"));
+                md_Conversion.Set_Val("SHIline thresh", Convert.ToInt32(Name));
             }
             if (Hysteresis.Current > Super_High_Line.Current)
             {
