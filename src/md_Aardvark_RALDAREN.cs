@@ -515,7 +515,7 @@ namespace ADP1047_Project
             x1 = md_Declarations.Device_Address[id, 0];
             ADP1048_addr = md_Declarations.Device_Address[id, 2];
 
-            reg_data[0] = (byte)page_pointer;  //4,6,8,10,12,14,16,18,...
+            reg_data[0] = (byte)page_pointer;  //0xB2 (board values) or 0xB4..0xBF (pages 4..15): slots 0..13
 
             switch (rw ?? "")
             {
@@ -553,7 +553,7 @@ namespace ADP1047_Project
                         if (!(md_Declarations.Simulation_Mode))
                         {
                             ret = AardvarkApi.aa_i2c_write(x1, (ushort)ADP1048_addr, AardvarkI2cFlags.AA_I2C_NO_FLAGS, 3, Write_Buffer);
-                            ret = AardvarkApi.aa_i2c_write(x1, (ushort)ADP1048_addr, AardvarkI2cFlags.AA_I2C_NO_STOP, 1, reg_data);  //register pointer = 4,..,18
+                            ret = AardvarkApi.aa_i2c_write(x1, (ushort)ADP1048_addr, AardvarkI2cFlags.AA_I2C_NO_STOP, 1, reg_data);  //page pointer
                             ret = AardvarkApi.aa_i2c_read(x1, (ushort)ADP1048_addr, AardvarkI2cFlags.AA_I2C_NO_FLAGS, (ushort)(wc + 1), Read_Buffer);  //read back data
                         }
                         else
