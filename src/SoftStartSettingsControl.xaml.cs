@@ -245,11 +245,11 @@ namespace ADP1047_Project
             #region Set INR LOOP
             if (md_Declarations.SSL[Convert.ToInt32(Name)] == 1)
             {
-                NVL.IsChecked = true;
+                FVL.IsChecked = true;
             }
             else
             {
-                FVL.IsChecked = true;
+                NVL.IsChecked = true;
             }
             #endregion
             #region SoftStartTime
@@ -701,7 +701,7 @@ namespace ADP1047_Project
         void Apply_Changes()
         {
             // Convert.ToInt32 maps true to 1 and false to 0.
-            md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(NVL.IsChecked.Value);    //true = 1 false = 0
+            md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(FVL.IsChecked.Value);    //true = 1 false = 0
 
             //save all changes
             bool olk = md_Conversion.Set_Val("SS Loop", Convert.ToInt32(Name));
@@ -712,7 +712,7 @@ namespace ADP1047_Project
         {
             if(issetup == true)
             {
-                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(NVL.IsChecked.Value);    //true = 1 false = 0
+                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(FVL.IsChecked.Value);    //true = 1 false = 0
 
                 //save all changes
                 bool olk = md_Conversion.Set_Val("SS Loop", Convert.ToInt32(Name));
@@ -723,7 +723,7 @@ namespace ADP1047_Project
         {
             if(issetup == true)
             {
-                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(NVL.IsChecked.Value);    //true = 1 false = 0
+                md_Declarations.SSL[Convert.ToInt32(Name)] = Convert.ToInt32(FVL.IsChecked.Value);    //true = 1 false = 0
 
                 //save all changes
                 bool olk = md_Conversion.Set_Val("SS Loop", Convert.ToInt32(Name));
