@@ -438,9 +438,9 @@ namespace ADP1047_Project
                         #endregion
 
                         firstCanvas.Margin = new Thickness(middleline.X1 - 170, 0, 0, 0);
-                         // The end point is snapped and offset by 195 (170 margin plus the 25 px
-                         // minimum ramp), following the drag by the same distance.
-                         middleline.X2 = 195+RoundXAxis(ObjectStartLocation1.X + xdiff);
+                         // The end point keeps the ramp width it had at the press (ACircle1 less
+                         // ACircle), so it follows the snapped start point by the same distance.
+                         middleline.X2 = middleline.X1 + ObjectStartLocation1.X - ObjectStartLocation.X;
 
                         Canvas.SetLeft(ACircle1, middleline.X2-170);
                         lstLine.X1 = middleline.X2;
