@@ -223,8 +223,9 @@ namespace ADP1047_Project
             // default file.
             tempstr = Strings.Split(tempstr2, "s\\", -1, Microsoft.VisualBasic.CompareMethod.Binary);
             // Element 1 is the text between the first and second "s\", so an earlier "s\" in the
-            // stored path changes what is compared.
-            tempstr3 = Strings.Split(tempstr[1], ".", -1, Microsoft.VisualBasic.CompareMethod.Binary);
+            // stored path changes what is compared. A path with no "s\", or an empty file, names
+            // no default file and goes to the board chosen below.
+            tempstr3 = Strings.Split(tempstr.Length > 1 ? tempstr[1] : "", ".", -1, Microsoft.VisualBasic.CompareMethod.Binary);
 
             if (tempstr3[0] == "ADP1047_Default" | tempstr3[0] == "ADP1048_Default")
             {

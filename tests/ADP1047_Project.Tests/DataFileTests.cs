@@ -53,10 +53,12 @@ public class DataFileTests
     }
 
     [Theory]
-    [InlineData("ADP1047", 0, "ADP1047PFC300.47b", 0f)]
-    [InlineData("ADP1048", 0, "ADP1048PFC600.48b", 0f)]
-    [InlineData("ADP1048", 1, "ADP1048bridgelessPFC.48b", 1f)]
-    public void An_nr_file_naming_another_file_loads_the_board_file_of_the_chip_and_topology(string chip, int topology, string expected, float board14)
+    [InlineData("ADP1047", 0, "ADP1047PFC300.47b", 0f, "\\Documents\\Board Settings\\MyBoard.47b")]
+    [InlineData("ADP1048", 0, "ADP1048PFC600.48b", 0f, "\\Documents\\Board Settings\\MyBoard.47b")]
+    [InlineData("ADP1048", 1, "ADP1048bridgelessPFC.48b", 1f, "\\Documents\\Board Settings\\MyBoard.47b")]
+    // A file saved at the top of the program's folder is stored without any "s\".
+    [InlineData("ADP1047", 0, "ADP1047PFC300.47b", 0f, "\\MyBoard.47b")]
+    public void An_nr_file_naming_another_file_loads_the_board_file_of_the_chip_and_topology(string chip, int topology, string expected, float board14, string stored)
     {
         Chip.StartSimulation(chip);
         string nr = Chip.StartupFile(chip == "ADP1047" ? "\\Restricted\\Board\\1047.nr" : "\\Restricted\\Board\\1048.nr");
@@ -65,7 +67,7 @@ public class DataFileTests
         md_Declarations.Board[7, 0] = 0;
         try
         {
-            File.WriteAllText(nr, "\\Documents\\Board Settings\\MyBoard.47b\n");
+            File.WriteAllText(nr, stored + "\n");
             int id = 0;
             md_Load_Save.Load_Default_Board(ref id);
         }
