@@ -581,7 +581,7 @@ internal class md_Conversion
                 {
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 65168, "R", 7, 0, ref intA);
                     md_Declarations.Filter_Gain_Reg[4, id] = intA;
-                    md_Declarations.Filter_Gain[4, id] = Reg_2_Gain(intA, id, 0);
+                    md_Declarations.Filter_Gain[4, id] = Reg_2_Gain(intA, id, 4);
                     break;
                 }
 
@@ -597,7 +597,7 @@ internal class md_Conversion
                 {
                     In_Range = md_Aardvark_RALDAREN.I2C(id, 65170, "R", 7, 0, ref intA);
                     md_Declarations.Filter_Gain_Reg[5, id] = intA;
-                    md_Declarations.Filter_Gain[5, id] = Reg_2_Gain(intA, id, 1);
+                    md_Declarations.Filter_Gain[5, id] = Reg_2_Gain(intA, id, 5);
                     break;
                 }
 
