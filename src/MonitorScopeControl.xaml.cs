@@ -1261,8 +1261,10 @@ namespace ADP1047_Project
             ChannelData[0].OFFSet = scopeOutwindow.strOffset.ToString();
             ChannelData[0].Units = Declaration.units;
 
-            double newScale = GetValue(scopeOutwindow.strScale.ToString());
-            double newOffset = GetValue(scopeOutwindow.strOffset.ToString());
+            // A flag's scale text is its name and its offset the "div n" choice, neither a
+            // number, so Flags keeps the channel's scale and offset.
+            double newScale = scopeOutwindow.strMeasurnment == "Flags" ? PrevScale : GetValue(scopeOutwindow.strScale.ToString());
+            double newOffset = scopeOutwindow.strMeasurnment == "Flags" ? PrevSOffset : GetValue(scopeOutwindow.strOffset.ToString());
             // Exact comparison works here because both sides come from GetValue on the dialog's
             // text.
             if (!PrevScale.Equals(newScale) || !PrevSOffset.Equals(newOffset))
@@ -1455,8 +1457,8 @@ namespace ADP1047_Project
             ChannelData[1].OFFSet = scopeOutwindow.strOffset.ToString();
             ChannelData[1].Units = Declaration.units;
 
-            double newScale = GetValue(scopeOutwindow.strScale.ToString());
-            double newOffset = GetValue(scopeOutwindow.strOffset.ToString());
+            double newScale = scopeOutwindow.strMeasurnment == "Flags" ? PrevScale : GetValue(scopeOutwindow.strScale.ToString());
+            double newOffset = scopeOutwindow.strMeasurnment == "Flags" ? PrevSOffset : GetValue(scopeOutwindow.strOffset.ToString());
 
             if (!PrevScale.Equals(newScale) || !PrevSOffset.Equals(newOffset))
             {
@@ -1612,8 +1614,8 @@ namespace ADP1047_Project
             ChannelData[2].OFFSet = scopeOutwindow.strOffset.ToString();
             ChannelData[2].Units = Declaration.units;
 
-            double newScale = GetValue(scopeOutwindow.strScale.ToString());
-            double newOffset = GetValue(scopeOutwindow.strOffset.ToString());
+            double newScale = scopeOutwindow.strMeasurnment == "Flags" ? PrevScale : GetValue(scopeOutwindow.strScale.ToString());
+            double newOffset = scopeOutwindow.strMeasurnment == "Flags" ? PrevSOffset : GetValue(scopeOutwindow.strOffset.ToString());
 
             if (!PrevScale.Equals(newScale) || !PrevSOffset.Equals(newOffset))
             {
@@ -1766,8 +1768,8 @@ namespace ADP1047_Project
             ChannelData[3].OFFSet = scopeOutwindow.strOffset.ToString();
             ChannelData[3].Units = Declaration.units;
 
-            double newScale = GetValue(scopeOutwindow.strScale.ToString());
-            double newOffset = GetValue(scopeOutwindow.strOffset.ToString());
+            double newScale = scopeOutwindow.strMeasurnment == "Flags" ? PrevScale : GetValue(scopeOutwindow.strScale.ToString());
+            double newOffset = scopeOutwindow.strMeasurnment == "Flags" ? PrevSOffset : GetValue(scopeOutwindow.strOffset.ToString());
 
             if (!PrevScale.Equals(newScale) || !PrevSOffset.Equals(newOffset))
             {
@@ -1922,8 +1924,8 @@ namespace ADP1047_Project
             ChannelData[4].OFFSet = scopeOutwindow.strOffset.ToString();
             ChannelData[4].Units = Declaration.units;
 
-            double newScale = GetValue(scopeOutwindow.strScale.ToString());
-            double newOffset = GetValue(scopeOutwindow.strOffset.ToString());
+            double newScale = scopeOutwindow.strMeasurnment == "Flags" ? PrevScale : GetValue(scopeOutwindow.strScale.ToString());
+            double newOffset = scopeOutwindow.strMeasurnment == "Flags" ? PrevSOffset : GetValue(scopeOutwindow.strOffset.ToString());
 
             if (!PrevScale.Equals(newScale) || !PrevSOffset.Equals(newOffset))
             {
