@@ -84,10 +84,10 @@ namespace ADP1047_Project
             Vout_lbl.Content = "VOUT = " + md_Declarations.VOUT_Set[Convert.ToInt32(Name)].ToString() + "V";
             md_Conversion.Get_Val("low p thresh", Convert.ToInt32(Name));
 			// Output power is VOUT squared over the resistance in Board7, e.g. 400 V over 400 Ω
-			// gives 400 W. Convert.ToInt32 rounds to the nearest integer, with ties to even. An
-			// empty or non-numeric Board7 makes float.Parse throw, and the parse follows the
-			// current culture.
-			int CalculatedP = Convert.ToInt32(md_Declarations.VOUT_Set[Convert.ToInt32(Name)] * md_Declarations.VOUT_Set[Convert.ToInt32(Name)] / float.Parse(Board7.Text));
+			// gives 400 W. Math.Round rounds to the nearest integer, with ties to even; a zero
+			// Board7 gives infinity, which is shown as it is. An empty or non-numeric Board7 makes
+			// float.Parse throw, and the parse follows the current culture.
+			double CalculatedP = Math.Round(md_Declarations.VOUT_Set[Convert.ToInt32(Name)] * md_Declarations.VOUT_Set[Convert.ToInt32(Name)] / float.Parse(Board7.Text));
 			Pout_lbl.Content = "POUT = " + CalculatedP.ToString() + "W";
         }
 		public void Form_Setup()

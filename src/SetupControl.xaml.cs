@@ -117,10 +117,10 @@ namespace ADP1047_Project
             Vout_lbl.Content = "VOUT = " + md_Declarations.VOUT_Set[Convert.ToInt32(Name)].ToString() + "V";
             md_Conversion.Get_Val("low p thresh", Convert.ToInt32(Name));
             // Output power is VOUT squared over the resistance shown in Board7. For example, 390 V
-            // and 300 Ω give 152100 / 300 = 507 W. Convert.ToInt32 rounds to the nearest whole
-            // watt. A zero in Board7 gives Infinity, which makes Convert.ToInt32 throw, and text
-            // that float.Parse cannot read also throws.
-            int pout = Convert.ToInt32(md_Declarations.VOUT_Set[Convert.ToInt32(Name)] * md_Declarations.VOUT_Set[Convert.ToInt32(Name)] / float.Parse(Board7.Text));
+            // and 300 Ω give 152100 / 300 = 507 W. Math.Round rounds to the nearest whole watt. A
+            // zero in Board7 gives Infinity, which is shown as it is. Text that float.Parse cannot
+            // read throws.
+            double pout = Math.Round(md_Declarations.VOUT_Set[Convert.ToInt32(Name)] * md_Declarations.VOUT_Set[Convert.ToInt32(Name)] / float.Parse(Board7.Text));
             Pout_lbl.Content = "POUT = " + pout.ToString() + "W";
         }
 

@@ -122,9 +122,8 @@ namespace ADP1047_Project
             md_Conversion.Get_Val("low p thresh", Conversions.ToInteger(Name));
             // POUT = VOUT² / Board7 (in ohms), rounded to an integer; e.g. 380 V into 1000 Ω gives
             // 144.4, shown as 144 W. float.Parse uses the current culture and throws on empty or
-            // non-numeric text. A zero load gives infinity, which Convert.ToInt32 rejects with
-            // OverflowException.
-            int Po = Convert.ToInt32(md_Declarations.VOUT_Set[Conversions.ToInteger(Name)] * md_Declarations.VOUT_Set[Conversions.ToInteger(Name)] / float.Parse(Board7.Text));
+            // non-numeric text. A zero load gives infinity, which is shown as it is.
+            double Po = Math.Round(md_Declarations.VOUT_Set[Conversions.ToInteger(Name)] * md_Declarations.VOUT_Set[Conversions.ToInteger(Name)] / float.Parse(Board7.Text));
             Pout_lbl.Content = "POUT = " + Po.ToString() + "W"; ;
         }
         
