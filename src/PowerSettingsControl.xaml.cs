@@ -381,6 +381,8 @@ namespace ADP1047_Project
             // The stored exponent is the item index minus 3; for example, index 2 (1024) gives -1,
             // since 2048 * 2^-1 = 1024.
             md_Declarations.PIN_Settings_Exponent[Convert.ToInt32(Name)] = comboBox.SelectedIndex - 3;
+            // The top of the scale follows the new range, as Get_Values sets it.
+            Bar_Max[Convert.ToInt32(Name)] = (float)(2048 * Math.Pow(2, md_Declarations.PIN_Settings_Exponent[Convert.ToInt32(Name)]));
             md_Conversion.Set_Val("PIN Settings", Convert.ToInt32(Name));
             md_Conversion.Set_Val("pinopw thresh", Convert.ToInt32(Name));
 
