@@ -869,12 +869,14 @@ namespace ADP1047_Project
                     Low_Power_Thresold_Hyst.ConnectionLine.Y2 = Low_Power_Thresold_Hyst.FrontLine.Y1;
                     // Same pixel-to-value formula as for the dragged line below.
                     Low_Power_Thresold_Hyst.Current = (int)(Math.Abs((roundNumber(startY) - roundNumber(Low_Power_Thresold_Hyst.FrontLine.Y1)) * mulFactor));
-                    // Detached while Text is set, so current_changed does not parse and write the
-                    // value a second time.
+                    // Detached while Text is set, so current_changed does not take the hysteresis
+                    // box as the dragged line; the value is stored and written here instead.
                     Low_Power_Thresold_Hyst.dynamicLabel1.TextChanged -= current_changed;
                     Low_Power_Thresold_Hyst.dynamicLabel1.Text = Low_Power_Thresold_Hyst.Current.ToString();
                     float ps = (float)Low_Power_Thresold_Hyst.Current;
                     float pz = Y_2_V(ref ps);
+                    md_Declarations.Low_P_thresh_hyst[Convert.ToInt32(Name)] = (int)ps;
+                    md_Conversion.Set_Val("low p thresh hyst", Convert.ToInt32(Name));
                     Low_Power_Thresold_Hyst.dynamicLabel1.TextChanged += current_changed;
                 }
 
