@@ -503,8 +503,10 @@ namespace ADP1047_Project
                 }
                 else if (objectName.Tag.ToString() == "C0")
                 {
-                    // This local hides the val ms table for the rest of this branch.
-                    double val = 195+RoundXaxis2(ObjectStartLocation.X + xdiff);
+                    // This local hides the val ms table for the rest of this branch. The width from
+                    // the start point (middleline.X1, with the 170 margin) is snapped, so the steps
+                    // are the same wherever the start point is.
+                    double val = middleline.X1 + 25 + RoundXaxis2(170 + ObjectStartLocation.X + xdiff - middleline.X1);
                     double x1 = middleline.X1;
                     // The ramp width must stay 25..95 px with the end to the right of the start.
                     // 25 is the width at SST 0.
@@ -516,9 +518,9 @@ namespace ADP1047_Project
                         if (xdiff < 0) neg = -1;
                         Canvas.SetTop(objectName, 124);
                        
-                        // The 195 offset is the 170 canvas margin plus the 25 px base width that
-                        // RoundXaxis2 subtracts.
-                        middleline.X2 =195+ RoundXaxis2(ObjectStartLocation.X + xdiff);
+                        // The end is the start plus the 25 px base width that RoundXaxis2 subtracts
+                        // plus the snapped rest.
+                        middleline.X2 = val;
                         #region moving 2nd point
                         Canvas.SetLeft(ACircle1, middleline.X2 - 170);
                         middleline.Y2 = 130;
