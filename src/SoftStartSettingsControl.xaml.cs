@@ -342,8 +342,9 @@ namespace ADP1047_Project
             DragStartPoint.X = e.GetPosition(this).X;
             DragStartPoint.Y = e.GetPosition(this).Y;
 
-            // Takes current x,y coordinates when the draggable object is selected
-            ObjectStartLocation.X = Canvas.GetLeft(uiElement);
+            // Takes current x,y coordinates when the draggable object is selected. The inrush
+            // marker is a Line placed by its X1, with no Canvas.Left.
+            ObjectStartLocation.X = uiElement is Line ? ((Line)uiElement).X1 : Canvas.GetLeft(uiElement);
             ObjectStartLocation.Y = Canvas.GetTop(uiElement);
             // ACircle1's start is taken on every press so that dragging the first point can carry
             // the ramp end along by the same offset.
@@ -548,8 +549,9 @@ namespace ADP1047_Project
             else if (ClickedObject is Line)
             {
                
-                // xdiff itself is the marker's canvas x. It must stay within 0..315 and not pass
-                // the soft start start point.
+                // From here xdiff is the marker's canvas x: its X1 at the press plus the pointer's
+                // travel. It must stay within 0..315 and not pass the soft start start point.
+                xdiff += ObjectStartLocation.X;
                 if (xdiff >= 0 && xdiff <= 315 && 170+xdiff <= firstLine.X2)
                 {
                     #region Create Line
