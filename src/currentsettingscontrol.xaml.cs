@@ -169,9 +169,9 @@ namespace ADP1047_Project
                     {
                         // Range 0 is accepted only if all three thresholds fit under its limit.
                         // Otherwise the selection goes back to range 1.
-                        if (OC_Warn.Current > Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))))
-                            || OC_Fault.Current > Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))))
-                            || Fast_OC_Fault.Current > Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2)))))
+                        if (OC_Warn.Current > Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))), System.Globalization.CultureInfo.InvariantCulture)
+                            || OC_Fault.Current > Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))), System.Globalization.CultureInfo.InvariantCulture)
+                            || Fast_OC_Fault.Current > Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))), System.Globalization.CultureInfo.InvariantCulture))
                         {
                             MessageBox.Show("One of the threshold settings is higher than the max range you are trying to set");
                             // Changing SelectedIndex here raises this handler again, which runs
@@ -180,7 +180,7 @@ namespace ADP1047_Project
                         }
                         else
                         {
-                            mulFactor = calculateMulFactor(startY, endY, Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2)))));
+                            mulFactor = calculateMulFactor(startY, endY, Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))), System.Globalization.CultureInfo.InvariantCulture));
                             cm_brd_id.SelectedIndex = 0;
                             setLines();
                         }
@@ -188,7 +188,7 @@ namespace ADP1047_Project
                 }
                 else if (comboBox.SelectedIndex == 1)
                 {
-                    mulFactor = calculateMulFactor(startY, endY, Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(1, Conversions.ToInteger(Name)), 2)))));
+                    mulFactor = calculateMulFactor(startY, endY, Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(1, Conversions.ToInteger(Name)), 2))), System.Globalization.CultureInfo.InvariantCulture));
                     cm_brd_id.SelectedIndex = 1;
                     setLines();
                 }
@@ -384,12 +384,13 @@ namespace ADP1047_Project
                 string sle = comboBoxItem.Content.ToString();
                 double max = 0.0;
                 // The range 0 limit is used for ADP1047 and ADP1048, and it is replaced by the
-                // range 1 limit when that range is selected.
+                // range 1 limit when that range is selected. Conversion.Str always writes a
+                // period, so its text is read back with the invariant culture.
                 if (md_Declarations.Dev_Type == "ADP1047" || md_Declarations.Dev_Type == "ADP1048"){
-                    max = Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))));
+                    max = Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(0, Conversions.ToInteger(Name)), 2))), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (comboBox.SelectedIndex == 1){
-                    max = Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(1, Conversions.ToInteger(Name)), 2))));
+                    max = Convert.ToDouble(Conversion.Str((System.Math.Round((double)md_Conversion.CS_Range(1, Conversions.ToInteger(Name)), 2))), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 CustomLine cL = (text_cl.Tag as CustomLine);
                 // Out-of-range text is rejected, and the box goes back to its own line's value.
