@@ -33,10 +33,9 @@ namespace ADP1047_Project
 
             textChanged(sender, e);
             // Both parsers run on the current text so the results are set even if a box was never
-            // edited; empty or unparsable text still closes with true.
+            // edited; empty or unparsable text closes as a cancel, so callers store nothing.
             textChanged1(sender, e);
-            // Set the DialogResult to true to indicate success and return data
-            this.DialogResult = true;
+            this.DialogResult = CUserInput != "Invalid input" && ESRUserInput != "Invalid input";
 
             // Close the window
             this.Close();

@@ -47,7 +47,8 @@ public partial class ILIM_InputWindow : Window
         // This runs again so UserInput is set even if the text never changed. An empty box gives
         // "Invalid input".
         textChanged(sender, e);
-        DialogResult = true;
+        // Text that is not a number closes as a cancel, so callers store nothing.
+        DialogResult = UserInput != "Invalid input";
         Close();
     }
 

@@ -29,7 +29,8 @@ public partial class InductorInputWindow : Window
         // yields "Invalid input".
         textChanged(sender, e);
         textChanged1(sender, e);
-        DialogResult = true;
+        // Text that is not a number closes as a cancel, so callers store nothing.
+        DialogResult = L1UserInput != "Invalid input" && ESRUserInput != "Invalid input";
         Close();
     }
 

@@ -413,8 +413,8 @@ namespace ADP1047_Project
                 Board5.Text = userInput;
 
                 // Board_Conversion with "Val" turns the entered display value into stored form,
-                // the direction opposite to "Dis" in Form_Setup. Conversions.ToSingle throws
-                // InvalidCastException on non-numeric input.
+                // the direction opposite to "Dis" in Form_Setup. Non-numeric input never gets
+                // here: the dialog closes as a cancel on it.
                 md_Declarations.Board[5, Conversions.ToInteger(Name)] = md_Conversion.Board_Conversion("Val", 5, Conversions.ToSingle(userInput));
                 if (selectedOption == "Source")
                 {

@@ -26,8 +26,9 @@ namespace ADP1047_Project
             // "Invalid input".
             textChanged(sender, e);
 
-            // Only valid when opened with ShowDialog; otherwise this throws.
-            DialogResult = true;
+            // Only valid when opened with ShowDialog; otherwise this throws. Text that is not a
+            // number closes as a cancel, so callers store nothing.
+            DialogResult = UserInput != "Invalid input";
 
             Close();
 

@@ -25,7 +25,8 @@ namespace ADP1047_Project
 		{
 			// Save the user input and close the window
 			textChanged(sender, e);
-			DialogResult = true;
+			// Text that is not a number closes as a cancel, so callers store nothing.
+			DialogResult = UserInput != "Invalid input";
 			this.Close();
 		}
 
@@ -43,8 +44,7 @@ namespace ADP1047_Project
 			}
 			else
 			{
-				// Callers get this literal text rather than a number, so they must check for it
-				// before using UserInput.
+				// CloseButton_Click closes as a cancel on this text, so callers never get it.
 				UserInput = "Invalid input";
 			}
 		}
